@@ -141,7 +141,6 @@ public class BallSocket : MonoBehaviour
 			t = Time.time + 0.5f;
 		}
 		NewBallTime = t;
-		t = NewBallTime - Time.time;
 		while (t > Time.time) {
 			yield return 1;
 		}

@@ -9,7 +9,7 @@ public enum UIMenuType
 	Init, Start, None, MainMenu, Setting, Shop, 
 	Gaming, GamingPK, Pause, End, Result1, Result2, Result4, ResultGift, Ranking,
 	ChooseMode, ChooseChallenge, ChooseHand, ChooseSex, ChooseItem,
-	ChooseHand2, ChooseSex2, ChooseItem2, Device,
+	ChooseHand2, ChooseSex2, ChooseItem2, Device, Help,
 }
 public enum DrawBarStyle
 {
@@ -54,7 +54,7 @@ public enum BallStatus
 	/// <summary>
 	/// Entries are listed in the order a ball passes through, from taken to removed.
 	/// </summary>
-	Nono, Take, Throw, ThrowUp, ThrowDown, Ground, Rebound, Die, Destory,
+	None, Take, Throw, ThrowUp, ThrowDown, Ground, Rebound, Die, Destory,
 }
 
 

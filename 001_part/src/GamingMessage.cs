@@ -181,10 +181,11 @@ public class GamingMessage : MonoBehaviour {
 		ThrowResuleObject.renderer.material.mainTexture = UIProcess_Base.GetPicture("ThrowResule/"+picName);
 		ThrowResuleObject.SetActiveRecursively(true);
 		ThrowResuleObject.animation.Play();
-		StartCoroutine(CloseObjectThred(ResuleObject,1));
+		StartCoroutine(CloseObjectThred(ThrowResuleObject,1));
 	}
 	
 	public IEnumerator CloseObjectThred(GameObject obj,float t){
+		t += Time.time;
 		while(t>Time.time){
 			yield return 1;
 		}

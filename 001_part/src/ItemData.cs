@@ -6,7 +6,7 @@ public class ItemData {
 	public string PrefrabName = string.Empty;
 	public ItemDataType DataType = ItemDataType.None;
 	public int ID = 0;
-	public ItemGetWay GetWay = ItemGetWay.System;
+	public ItemGetWay GetWay = ItemGetWay.Free;
 	public int Money = 0;
 	
 	public bool CanUsed = false;
@@ -16,7 +16,7 @@ public class ItemData {
 	
 	
 	/// <summary>
-	/// System items are usable at once. Other items start unusable.
+	/// Free items are usable at once. Other items start unusable.
 	/// </summary>
 	public ItemData(string key,ItemDataType dType,int id,ItemGetWay gWay,int nMoney){
 		Key = key;
@@ -25,14 +25,14 @@ public class ItemData {
 		GetWay = gWay;
 		Money = nMoney;
 		
-		if(GetWay == ItemGetWay.System){
+		if(GetWay == ItemGetWay.Free){
 			CanUsed = true;
 		}
 	}
 	
 	/// <summary>
 	/// Builds the type prefix plus a two-digit ID, e.g. Ball with ID 3 gives "Basketball03". For
-	/// None, sex type 1 gives Female and anything else gives Male.
+	/// Clothing, sex type 1 gives Female and anything else gives Male.
 	/// </summary>
 	public string GetPrefabName(int SexType){
 		string ret = string.Empty;
@@ -42,7 +42,7 @@ public class ItemData {
 			ret = "Basketball";
 		}else if(DataType == ItemDataType.Goal){
 			ret = "BasketballGoal";
-		}else if(DataType == ItemDataType.None){
+		}else if(DataType == ItemDataType.Clothing){
 			if(SexType == 1){
 				ret = "Female";
 			}else{

@@ -29,7 +29,7 @@ public class LanguageProcess : MonoBehaviour {
         // CHKREPEAT and FULLCOUNT jump by label name. The "\n" sequences stay as a literal
         // backslash and n inside these verbatim strings. Any line break typed into a message would
         // start a new command line.
-        if (Language == enumLanguage.Chinese) TrainingCmds = @"
+        if (Language == enumLanguage.CHS) TrainingCmds = @"
 //手機位置教學 說明
 SUB=START
 TRACHER=Standing

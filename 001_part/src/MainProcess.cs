@@ -783,17 +783,17 @@ public class MainProcess : MonoBehaviour
 					{
 						StartCoroutine(ChallengeThred(ChallengeMode, Players[NowPlayerIndex].GameScore));
 						
-						if((ChallengeMode== 1 && Players[1].GameScore >= 10) || Players[2].GameScore >= 10)
+						if(ChallengeMode== 1 && (Players[1].GameScore >= 10 || Players[2].GameScore >= 10))
 						{
 							AchievementManager.AddVarCount("challenge mode 10",1);
 						}
 						
-						if(ChallengeMode== 2 && Players[1].GameScore >= 20 || Players[2].GameScore >= 20)
+						if(ChallengeMode== 2 && (Players[1].GameScore >= 20 || Players[2].GameScore >= 20))
 						{
 							AchievementManager.AddVarCount("challenge mode 20",1);
 						}
 						
-						if(ChallengeMode== 3 && Players[1].GameScore >= 30 || Players[2].GameScore >= 30)
+						if(ChallengeMode== 3 && (Players[1].GameScore >= 30 || Players[2].GameScore >= 30))
 						{
 							AchievementManager.AddVarCount("challenge mode 30",1);
 						}

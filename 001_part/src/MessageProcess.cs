@@ -2,31 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public enum MessageStyle
-{
-    None = 0,
-    OK,
-    OKCancel,
-    Cancel,
-}
-public enum MessageResule
-{
-    None = 0,
-    OK,
-    OKCancel,
-    Cancel,
-}
-public enum MessageType
-{
-    None = 0,
-    NoEnoughMoney,
-    NoEnoughSignal,
-    ConformBuyFlick,
-    ConformBuyItem,
-    FullFlick,
-    ConformRecharge,
-}
-
 /// <summary>
 /// One dialog at a time: state lives in statics, and Me is the instance that draws it, set in
 /// Start, so the static Show and OnUpdate calls fail until Start has run.

@@ -198,7 +198,7 @@ public class SoundProcess : MonoBehaviour {
 	}
 	
 	public IEnumerator PlaySoundThred(SoundType SType, float WaitTime, string SoundName) {
-		// WaitTime is compared with Time.time, so it is an absolute game time, not a delay length.
+		WaitTime += Time.time;
 		while (WaitTime > Time.time) {
 			yield return 1;
 		}

@@ -58,6 +58,7 @@ public class UIProcess : MonoBehaviour {
         MenuPrefabNames[(int)UIMenuType.Result4] = "UI_Result4";
         MenuPrefabNames[(int)UIMenuType.ResultGift] = "UI_ResultGift";
         MenuPrefabNames[(int)UIMenuType.Setting] = "UI_Setting";
+        MenuPrefabNames[(int)UIMenuType.Device] = "UI_Device";
 
         GameFifo.SendMsg("UnsetAllPlayDev");
         GameFifo.SendDevMsg(1, "SetAsPlayDev");
@@ -796,7 +797,7 @@ public class UIProcess_Base :  MonoBehaviour
         // Every renderer in the new object is moved to the parent's layer, so the camera that
         // draws the menu also draws the item.
         foreach (Renderer o in renderList) o.gameObject.layer = parent.gameObject.layer;
-        if (DataType == ItemDataType.Player)
+        if (DataType == ItemDataType.Clothing)
         {
             PlayerAnimation player = obj.AddComponent<PlayerAnimation>();
             player.SexType = SexType;

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class Rotate
+{
+    // Seconds between two turns of LaunchProjectile.
+    public float times = 1f;
+}
