@@ -63,7 +63,7 @@ namespace UnityEngine
 		}
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, routine); }
-		public Coroutine StartCoroutine(string method) { return StartCoroutine((IEnumerator)Call(method)); }
+		public Coroutine StartCoroutine(string method) { Coroutine c = StartCoroutine((IEnumerator)Call(method)); c.routine.method = method; return c; }
 		public void StopCoroutine(string method) { routines.ForEach(r => { if (r.method == method) r.done = true; }); }
 		public void StopAllCoroutines() { routines.ForEach(r => r.done = true); }
 		public void Invoke(string method, float time) { invokes.Add(new Engine.Invocation { method = method, at = Time.time + time, repeat = -1 }); }
