@@ -13,7 +13,7 @@ static class Program
 	{
 		string user = args.Length > 0 ? args[0] : null;
 		int fifoPort = Port("GAMEFIFO_PORT", 17788), webPort = Port("GAMEHALL_WEB_PORT", 17789);
-		var platform = new Platform(fifoPort, user, user != null ? "token-" + user : null, args.Length > 1 ? int.Parse(args[1]) : 0);
+		var platform = new Platform(fifoPort, user, null, args.Length > 1 ? int.Parse(args[1]) : 0);
 		var web = new WebStandIn(webPort, platform.TokenOf, "1", "1", "promo.png", "SwitchGame:promo");
 		platform.Start();
 		web.Start();
@@ -56,7 +56,7 @@ static class Program
 			case "screen": Console.Write(Engine.DescribeScreen()); break;
 			case "quit": Application.Quit(); break;
 			case "": break;
-			default: platform.Command(line); break;
+			default: try { platform.Command(line); } catch (Exception e) { Console.WriteLine("? " + e.Message); } break;
 		}
 	}
 }
