@@ -936,9 +936,9 @@ public class MainProcess : MonoBehaviour
 		}
 		
 		TrainingCmds.Clear();
-		// The text is split on '\r' only. Any '\n' left at the start of a line is removed by the
+		// The text is split per line ('\n'). Any '\r' left at the end of a line is removed by the
 		// Trim below.
-		string[] Cmds = LanguageProcess.TrainingCmds.Split("\r\n"[0]);
+		string[] Cmds = LanguageProcess.TrainingCmds.Split('\n');
 
 		for(int i=0; i<Cmds.Length; i++)
 		{

@@ -116,10 +116,6 @@ public class MessageProcess : MonoBehaviour
             GUI.DrawTexture(new Rect(left + (item * UIPostion2.x), item * UIPostion2.y + moveup, item * UIPostion2.z, item * UIPostion2.w), GetPicture(UIString2));
         }
 
-        // Draws its text every frame the dialog is visible, in the raw pixel rect given by
-        // UIPostion2.
-        UIProcess_Base.DrawNumberText("1234", new Rect(UIPostion2.x, UIPostion2.y, UIPostion2.z, UIPostion2.w), Screen.height  / 1000.0f, 0.3f);
-
     }
     /// <summary>
     /// Textures are cached in a static table by key, shared by all instances; a missing resource is

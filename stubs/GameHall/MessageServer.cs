@@ -15,22 +15,23 @@ public class MessageServer
 {
 	public const string Host = "msgserver.example";
 	const int Key = 1682;
-	readonly string status, version, fileName, command;
+	// The answer to Check; a test may change them between runs.
+	public string Status, Version, FileName, Command;
 
 	public MessageServer(string status, string version, string fileName, string command)
 	{
-		this.status = status; this.version = version; this.fileName = fileName; this.command = command;
+		Status = status; Version = version; FileName = fileName; Command = command;
 	}
 
 	// The body for a path of this host, or null (404).
 	public byte[] Answer(string path, string data, out string type)
 	{
 		type = "text/plain";
-		if (path == "/message/data/" + fileName) { type = "image/png"; return BlankPng(1280, 720); }
+		if (path == "/message/data/" + FileName) { type = "image/png"; return BlankPng(1280, 720); }
 		if (path != "/message/Manager.aspx") return null;
 		var q = WebStandIn.Properties(WebStandIn.Decrypt(Key, data));
 		string answer = q.GetValueOrDefault("CMD") != "Check" ? "Status=0"
-			: "Status=" + status + "\nVersion=" + version + "\nFileName=" + fileName + "\nCommand=" + command;
+			: "Status=" + Status + "\nVersion=" + Version + "\nFileName=" + FileName + "\nCommand=" + Command;
 		Console.WriteLine("message server: " + q.GetValueOrDefault("CMD") + " game " + q.GetValueOrDefault("GAMEID") + " -> " + answer.Replace('\n', ' '));
 		return Encoding.ASCII.GetBytes(WebStandIn.Encrypt(Key, answer));
 	}

@@ -86,8 +86,8 @@ namespace UnityEngine
 			var raw = new MemoryStream();
 			using (var z = new ZLibStream(raw, CompressionLevel.Fastest, true))
 				for (int y = 0; y < h; y++) { z.WriteByte(0); z.Write(new byte[w].AsSpan()); }
-			var png = new MemoryStream(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-			png.Position = 8;
+			var png = new MemoryStream();
+			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
 			Chunk(png, "IHDR", new byte[] { (byte)(w >> 24), (byte)(w >> 16), (byte)(w >> 8), (byte)w, (byte)(h >> 24), (byte)(h >> 16), (byte)(h >> 8), (byte)h, 8, 0, 0, 0, 0 });
 			Chunk(png, "IDAT", raw.ToArray());
 			Chunk(png, "IEND", new byte[0]);
@@ -162,7 +162,7 @@ namespace UnityEngine
 			}
 		}
 		public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
-		public int GetClipCount() { return states.Count; }
+		public int GetClipCount() { return clip != null ? states.Count : 0; }
 		public void AddClip(AnimationClip c, string name) { AnimationState s = this[name]; s.clip = c; }
 		public void RemoveClip(AnimationClip c) { states.RemoveAll(s => s.clip == c); }
 		public bool isPlaying { get { return states.Exists(s => s.enabled); } }

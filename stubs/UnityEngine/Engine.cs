@@ -96,7 +96,7 @@ namespace UnityEngine
 			var sb = new System.Text.StringBuilder();
 			foreach (GameObject g in objects.ToArray())
 			{
-				if (!g.activeInHierarchy) continue;
+				if (!g.activeSelf) continue; // Unity 3: an object renders by its own active flag
 				Renderer r = g.components.Find(c => c is Renderer) as Renderer;
 				TextMesh t = g.components.Find(c => c is TextMesh) as TextMesh;
 				string path = g.name;

@@ -11,6 +11,7 @@ namespace UnityEngine
 		static List<Item> items = new List<Item>();
 		static string clickText, pendingText, typed, pendingTyped;
 		static Vector2? clickPoint, pendingPoint;
+		static Rect? focus;
 		static Vector2 scale = new Vector2(1, 1), offset;
 		public static int depth;
 		public static GUISkin skin;
@@ -72,10 +73,12 @@ namespace UnityEngine
 		public static void DrawTexture(Rect r, Texture tex, ScaleMode mode) { Record("texture", r, null, Name(tex)); }
 		public static bool Button(Rect r, string text) { return Click(Record("button", r, text, null)); }
 		public static bool Button(Rect r, Texture tex, GUIStyle style) { return Click(Record("button", r, null, Name(tex))); }
+		// Typing goes to the field last clicked (by point), else to the first field drawn.
 		public static string TextField(Rect r, string text)
 		{
-			if (typed != null) { text = typed; typed = null; }
-			Record("field", r, text, null);
+			Item i = Record("field", r, text, null);
+			if (Click(i)) focus = i.rect;
+			if (typed != null && (focus == null || focus.Value.Equals(i.rect))) { i.text = text = typed; typed = null; }
 			return text;
 		}
 	}

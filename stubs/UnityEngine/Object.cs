@@ -48,6 +48,7 @@ namespace UnityEngine
 				if (comp is Transform) continue;
 				var cc = (Component)comp.Copy();
 				cc.go = c; c.components.Add(cc);
+				if (cc is Rigidbody || cc is Collider) Physics.Register(cc);
 				map[comp] = cc;
 			}
 			foreach (Transform child in t.children.ToArray()) Clone(child.gameObject, ct, map);

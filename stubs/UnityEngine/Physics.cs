@@ -87,9 +87,10 @@ namespace UnityEngine
 				}
 				var pair = new KeyValuePair<Collider, Collider>(ball, other);
 				if ((c - closest).magnitude > r) { touching.Remove(pair); continue; }
-				if (!touching.Add(pair)) continue;
+				bool entering = touching.Add(pair);
 				if (ball.isTrigger || other.isTrigger)
 				{
+					if (!entering) continue;
 					Send(other.gameObject, "OnTriggerEnter", ball);
 					Send(ball.gameObject, "OnTriggerEnter", other);
 					continue;
@@ -100,6 +101,7 @@ namespace UnityEngine
 				float into = Vector3.Dot(v, n);
 				if (into < 0) body.velocity = v - (1 + Bounce) * into * n;
 				body.transform.position = closest + n * r;
+				if (!entering) continue;
 				Send(other.gameObject, "OnCollisionEnter", new Collision { collider = ball, relativeVelocity = v });
 				Send(ball.gameObject, "OnCollisionEnter", new Collision { collider = other, relativeVelocity = v });
 			}

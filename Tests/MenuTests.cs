@@ -1,0 +1,160 @@
+using System;
+using System.Linq;
+using Xunit;
+
+public class MenuTests
+{
+	static object Player(Game game, int id) { return ((Array)game.Get("MainProcess.Players")).GetValue(id); }
+
+	[Fact]
+	public void MainMenuButtonsOpenTheirScreens()
+	{
+		using (var game = new Game().ToMainMenu())
+		{
+			// Play before training is finished, Shop, Setting, Guide; Back returns (Up wraps to Exit).
+			string[] opens = { "ChooseHand", "ChooseItem", "Setting", "ChooseHand" };
+			for (int i = 0; i < opens.Length; i++)
+			{
+				for (int d = 0; d < i; d++) game.Press("1 Down");
+				game.Press("1 Enter");
+				Assert.Equal(opens[i], game.Is("UIProcess.MenuType"));
+				if (i == 3) Assert.Equal("5", game.Is("MainProcess.GameMode")); // training
+				game.Press("1 Back");
+				Assert.Equal("MainMenu", game.Is("UIProcess.MenuType"));
+			}
+			Assert.Empty(game.Errors());
+		}
+	}
+
+	[Fact]
+	public void ChoiceScreensSaveEachPlayersSettingAndReadItBackAfterARestart()
+	{
+		string data;
+		using (var game = new Game(controllers: 2).ToMainMenu())
+		{
+			data = game.DataPath;
+			Pad.SetField(game.Call("ShopProcess.GetItem", "E04"), "CanUsed", true);
+			game.Press("1 Enter");
+			Assert.Equal("ChooseMode", game.Is("UIProcess.MenuType"));
+			game.Press("1 Enter");                        // challenge
+			game.Press("1 Down"); game.Press("1 Enter", 1.5f); // level 20
+			Assert.Equal("2", game.Is("MainProcess.ChallengeMode"));
+			Assert.Equal("ChooseSex", game.Is("UIProcess.MenuType"));
+			game.Press("1 Back"); game.Press("1 Back");
+			Assert.Equal("ChooseMode", game.Is("UIProcess.MenuType"));
+			game.Press("1 Down"); game.Press("1 Down"); game.Press("1 Enter"); // two players
+			game.Press("1 Down"); game.Press("1 Enter", 2.5f);  // 1P female
+			game.Press("1 Enter", 1.5f);                       // 1P right hand (the default)
+			Assert.Equal("ChooseItem", game.Is("UIProcess.MenuType"));
+			game.Press("1 Enter");                             // OK
+			Assert.Equal("ChooseSex 2", game.Is("UIProcess.MenuType") + " " + game.Is("UIProcess.ChoosePlayerID"));
+			game.Press("2 Enter", 2.5f);                       // 2P male
+			game.Press("2 Up"); game.Press("2 Enter", 1.5f);   // 2P left hand
+			game.Press("2 Enter");                             // start
+			Assert.True(game.Until(() => game.Is("MainProcess.GameStep") == "StartWait", 20), "game start");
+			Assert.Equal("2", game.Is("MainProcess.GameMode"));
+		}
+		using (var game = new Game(dataPath: data).ToMainMenu())
+		{
+			Assert.True(game.Until(() => (int)Game.Of(Player(game, 1), "SexType") == 1, 5), "read back");
+			Assert.Equal("1 1 0 0", string.Join(" ", new[] { Player(game, 1), Player(game, 2) }.SelectMany(p => new[] { Game.Of(p, "SexType"), Game.Of(p, "HandType") })));
+		}
+	}
+
+	[Fact]
+	public void ExitFadesClosesBothControllersAndQuits()
+	{
+		using (var game = new Game(controllers: 2).ToMainMenu())
+		{
+			game.Press("1 Up");
+			game.Press("1 Enter", 0.1f);
+			Assert.Contains("FadeBlack", game.Screen());
+			Assert.True(game.Until(() => game.Quit, 2), "quit");
+			Func<bool> closed = () => { lock (game.Platform.Received) return game.Platform.Received.Contains("Dev 1 CloseGame") && game.Platform.Received.Contains("Dev 2 CloseGame"); };
+			for (int i = 0; i < 2000 && !closed(); i++) System.Threading.Thread.Sleep(1);
+			Assert.True(closed(), "CloseGame to both controllers");
+		}
+	}
+
+	[Fact]
+	public void DebugKeysAndTestMenuStartAGame()
+	{
+		using (var game = new Game(user: null).ToMainMenu())
+		{
+			game.Key("F5");
+			Assert.Equal("test", Game.Of(game.Get("GameFifo.UserInfo"), "UserID"));
+			game.Key("F11"); game.Key("F12");
+			Assert.Contains("box     \"", game.Screen()); // the log overlay
+			game.Key("F10");
+			game.Click("Female"); game.Click("Right");
+			Assert.Equal("1 1", Game.Of(Player(game, 1), "SexType") + " " + Game.Of(Player(game, 1), "HandType"));
+			game.Click("UI:ChooseMode");
+			Assert.Equal("ChooseMode", game.Is("UIProcess.MenuType"));
+			game.Click("Single Play");
+			Assert.True(game.Until(() => game.Is("MainProcess.GameStep") == "StartWait", 20), "game start");
+			Assert.Equal("1 False", game.Is("MainProcess.GameMode") + " " + game.Is("MenuTest.IsShowTest"));
+			Assert.Empty(game.Errors());
+		}
+	}
+
+	[Fact]
+	public void SceneComponentsDoTheirJob()
+	{
+		using (var game = new Game())
+		{
+			Func<string, object> add = name =>
+			{
+				object go = Activator.CreateInstance(game.Type("UnityEngine.GameObject"), name);
+				Game.Of(go, "AddComponent", game.Type("UnityEngine.Animation"));
+				return Game.Of(go, "AddComponent", game.Type(name));
+			};
+			Func<object, string, float> at = (c, what) => (float)Game.Of(Game.Of(Game.Of(c, "transform"), what), what == "eulerAngles" ? "y" : what == "position" ? "x" : "y");
+			object rotate = add("Rotate"), sample = add("MoveSample"), anim = add("PlayerAnimation"), sound = add("ItemSound"), tool = add("PribeLorTool");
+			add("SampleInfo"); add("AchivementTestBug");
+			Type key = game.Type("UnityEngine.Keyframe");
+			Array keys = Array.CreateInstance(key, 2);
+			keys.SetValue(Activator.CreateInstance(key, 0f, 0f), 0); keys.SetValue(Activator.CreateInstance(key, 1f, 1f), 1);
+			Pad.SetField(tool, "mCurve", Activator.CreateInstance(game.Type("UnityEngine.AnimationCurve"), new object[] { keys }));
+			Pad.SetField(tool, "mMoveScaleY", true);
+			Pad.SetField(sound, "SoundClip", game.Call("UnityEngine.Resources.Load", "Audio/voc_menu_move"));
+			game.Set("ItemSound.IsEnabled", true);
+			object sky = Pad.Component(game.Call("UnityEngine.Resources.Load", "PrefabScene/MainProcess"), game.Type("SkyboxControl"));
+			Game.Of(sky, "setSkybox", 1);
+			Assert.Equal("Skybox02", "" + Game.Of(game.Get("UnityEngine.RenderSettings.skybox"), "name"));
+
+			game.Run(0.55f);
+			Assert.InRange(at(tool, "localScale"), 0.4f, 0.6f); // the curve half way
+			Assert.InRange(at(rotate, "eulerAngles"), 44, 46);   // 45 degrees at once, then every second
+			game.Run(0.65f);
+			Assert.InRange(at(sample, "position"), 1.9f, 2.1f);  // iTween: 2 to the right ...
+			Assert.InRange(at(rotate, "eulerAngles"), 89, 91);
+			game.Run(1f);
+			Assert.InRange(at(sample, "position"), -0.1f, 0.1f); // ... and back
+			Assert.Contains("iTween can spin", game.Screen());
+			Assert.True(game.Until(() => (bool)Game.Of(Game.Of(anim, "animation"), "IsPlaying", "Special"), 3), "player animation");
+			Assert.True(game.Until(() => Game.Of(Pad.Component(sound, game.Type("UnityEngine.AudioSource")), "clip") != null, 4), "item sound");
+
+			game.Call("UnityEngine.GUI.HostType", "play nomal mode"); game.Run(0.1f);
+			game.Call("UnityEngine.GUI.HostClickPoint", 230f, 110f); game.Run(0.1f);
+			game.Call("UnityEngine.GUI.HostType", "3");
+			game.Click("Check");
+			Assert.Equal(3, game.Call("UnityEngine.PlayerPrefs.GetInt", "AchievementVar play nomal mode"));
+			Assert.Empty(game.Errors());
+		}
+	}
+}
+
+static class Pad
+{
+	// Game.Send, but the frames run only once the line has reached the game (the platform relays it
+	// on another thread, and the fast clock may otherwise run past it).
+	public static void Press(this Game game, string line, float seconds = 0.5f)
+	{
+		var queue = (System.Collections.ICollection)Game.Of(((Array)game.Get("GameFifo.Devices")).GetValue(line[0] - '0'), "Messages");
+		game.Platform.Command(line);
+		for (int i = 0; i < 2000 && queue.Count == 0; i++) System.Threading.Thread.Sleep(1);
+		game.Run(seconds);
+	}
+	public static void SetField(object o, string name, object value) { o.GetType().GetField(name).SetValue(o, value); }
+	public static object Component(object o, Type type) { return o.GetType().GetMethod("GetComponent", new[] { typeof(Type) }).Invoke(o, new object[] { type }); }
+}

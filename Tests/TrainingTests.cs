@@ -1,0 +1,79 @@
+using System;
+using System.Collections;
+using System.Linq;
+using Xunit;
+
+public class TrainingTests
+{
+	[Fact]
+	public void GuideTeachesToTheEndAndGivesE04AndItsBall()
+	{
+		using (var game = new Game().ToMainMenu())
+		{
+			game.Press("1 Down"); game.Press("1 Down"); game.Press("1 Down");
+			game.Press("1 Enter");            // Guide
+			game.Press("1 Enter");            // the hand (right, the default)
+			Assert.True(game.Until(() => game.Is("MainProcess.TrainingStep") == "Conform", 30), "teacher speaks");
+			Assert.Contains("label   \"大家好", game.Screen());
+			int wrongPos = 0;
+			for (int i = 0; i < 400 && game.Is("MainProcess.GameStep") != "ShowGift"; i++)
+			{
+				string step = game.Is("MainProcess.TrainingStep");
+				object me = game.Get("MainProcess.Me");
+				Console.Error.WriteLine(DateTime.Now.ToString("ss.fff") + " " + step + " " + game.Is("MainProcess.GameStep") + " " + Game.Of(me, "TrainingIndex") + " t " + game.Get("UnityEngine.Time.time") + " f " + game.Get("UnityEngine.Time.frameCount"));
+				if (step == "Conform") game.Press("1 Enter");
+				else if (step == "CheckPos") { if (wrongPos++ == 0) game.Key("F"); else game.Press("1 GoodPos"); }
+				else if (step == "CheckJump") game.Key("G");
+				else if (step == "CheckThrow") game.Press("1 Throw:0.03");
+				else if (step == "CheckFull") { game.Press("1 Ready"); game.Press("1 Throw:0.03"); }
+				else game.Run(0.5f);
+			}
+			Assert.Equal("ResultGift", game.Is("UIProcess.MenuType"));
+			Assert.Contains("UI_ResultGift/btn_ok", game.Screen());
+			Assert.True((bool)Game.Of(game.Call("ShopProcess.GetItem", "E04"), "CanUsed"), "E04");
+			Assert.True((bool)Game.Of(game.Call("ShopProcess.GetItem", "B02"), "CanUsed"), "its ball");
+			Assert.Equal(1, game.Call("UnityEngine.PlayerPrefs.GetInt", "AchievementVar finish teaching mode"));
+			game.Run(0.5f);
+			game.Press("1 Enter", 1);
+			Assert.Equal("MainMenu", game.Is("UIProcess.MenuType"));
+			game.Press("1 Enter");
+			Assert.Equal("ChooseMode", game.Is("UIProcess.MenuType"));
+			Assert.Empty(game.Errors());
+		}
+	}
+
+	// Both scripts (CHS and ENG by GlobalSetting.mLanquage) parse to the same rows and jumps, every jump
+	// names a SUB label, and row 142 is the "finish teaching mode" row.
+	[Fact]
+	public void ScriptsJumpToTheirLabelsInBothLanguages()
+	{
+		using (var game = new Game())
+		{
+			string[] finish = { "MSGSLOW\tCongratulations, you finish!", "MSGSLOW\t恭喜你过关了!" };
+			string[][] skeletons = new string[2][];
+			for (byte lang = 0; lang < 2; lang++)
+			{
+				game.Set("GlobalSetting.mLanquage", lang);
+				object go = Activator.CreateInstance(game.Type("UnityEngine.GameObject"), "Script" + lang);
+				object main = Game.Of(go, "AddComponent", game.Type("MainProcess"));
+				Game.Of(main, "TrainingStart");
+				string[] rows = ((ArrayList)Game.Of(main, "TrainingCmds")).Cast<string>().ToArray();
+				Hashtable subs = (Hashtable)Game.Of(main, "TrainingSubs");
+				Assert.Equal(finish[lang], rows[142]);
+				Assert.Equal("CONFORM", rows.Last());
+				foreach (string[] row in rows.Select(r => r.Split('\t')))
+				{
+					if (row[0] == "GOTO" || row[0] == "FULLGOTO" || row[0] == "CHKREPEAT" || row[0] == "FULLCOUNT")
+						foreach (string label in row.Skip(1)) Assert.True(subs.ContainsKey(label), row[0] + " " + label);
+					if (row[0] == "SUB") Assert.StartsWith("SUB", rows[(int)subs[row[1]]]);
+				}
+				// A check's result picks the column: 1-3 after CHKPOS/CHKJUMP/CHKTHROW, 1-6 after CHKFULL.
+				for (int i = 0; i < rows.Length; i++)
+					if (rows[i].StartsWith("CHK") && rows[i] != "CHKREPEAT\tFULL" && rows[i] != "CHKSTEP\t")
+						Assert.Equal(rows[i] == "CHKFULL" ? 7 : 4, rows[i + 1].Split('\t').Length);
+				skeletons[lang] = rows.Select(r => r.StartsWith("MSG") || r.StartsWith("GREAT") ? r.Split('\t')[0] : r).ToArray();
+			}
+			Assert.Equal(skeletons[1], skeletons[0]);
+		}
+	}
+}
