@@ -39,7 +39,6 @@ public sealed class Game : IDisposable
 		Platform = new Platform(port, user, user == null ? null : "token-" + user, switchResult) { Log = TextWriter.Null };
 		Platform.Start();
 		tokens = Platform.TokenOf;
-		for (int i = 1; i <= controllers; i++) Platform.Command("connect " + i);
 		Environment.SetEnvironmentVariable("GAMEFIFO_PORT", "" + port);
 		string dir = AppContext.BaseDirectory;
 		engine = context.LoadFromAssemblyPath(Path.Combine(dir, "UnityEngine.dll"));
@@ -48,6 +47,7 @@ public sealed class Game : IDisposable
 		Set("UnityEngine.Engine.DataPath", DataPath);
 		Set("UnityEngine.Debug.Output", (Action<string>)(s => { }));
 		Call("UnityEngine.Engine.LoadScene", "Logo", new[] { Type("LogoProcess"), Type("UnityEngine.AudioSource") });
+		for (int i = 1; i <= controllers; i++) Send("connect " + i, 0);
 	}
 
 	public Type Type(string name) { return (name.StartsWith("UnityEngine.") ? engine : scripts).GetType(name, true); }
@@ -100,8 +100,18 @@ public sealed class Game : IDisposable
 	public string Screen() { return (string)Call("UnityEngine.Engine.DescribeScreen"); }
 	public string[] Errors() { return ((System.Collections.IEnumerable)Get("UnityEngine.Engine.Errors")).Cast<string>().ToArray(); }
 
-	// A controller's message through the platform, then frames until the game has read it.
-	public void Send(string line, float seconds = 0.5f) { Platform.Command(line); Run(seconds); }
+	// A controller's line through the platform; the frames run once it has reached the game (the platform
+	// relays it on another thread, and the fast clock could otherwise run past it).
+	public void Send(string line, float seconds = 0.5f)
+	{
+		string[] w = line.Split(' ');
+		object device = ((Array)Get("GameFifo.Devices")).GetValue(int.Parse(char.IsDigit(line[0]) ? w[0] : w[1]));
+		var queue = (System.Collections.ICollection)Of(device, "Messages");
+		string status = w[0] == "connect" ? "Connect" : w[0] == "disconnect" ? "None" : null;
+		Platform.Command(line);
+		for (int i = 0; i < 2000 && (status != null ? "" + Of(device, "Status") != status : queue.Count == 0); i++) System.Threading.Thread.Sleep(1);
+		Run(seconds);
+	}
 	public void Key(string key, float seconds = 0.3f) { Call("UnityEngine.Input.HostTap", Enum.Parse(Type("UnityEngine.KeyCode"), key)); Run(seconds); }
 	public void Click(string text, float seconds = 0.3f) { Call("UnityEngine.GUI.HostClickText", text); Run(seconds); }
 
