@@ -15,18 +15,18 @@ public class AchievementTests
 		{
 			Count(game, "finish teaching mode", 1);
 			game.Platform.Command("points 40");
-			game.Press("1 X");
+			game.Send("1 X");
 			string screen = game.Screen();
 			Assert.Contains("TitleText text \"目前达成的成就  1 / 50\"", screen);
 			Assert.Contains("PageGroup2/Achive_Bar1/Text1a text \"新手上路\"", screen);
 			Assert.Contains("BtnText4 text \"1 / 7\"", screen);
-			Assert.Contains("BtnText7 text \"40\"", screen); // the platform's reward points
-			game.Press("1 Down", 1);
+			Assert.True(ServerTests.Within(game, () => game.Screen().Contains("BtnText7 text \"40\"")), "the platform's reward points");
+			game.Send("1 Down", 1);
 			Assert.Contains("BtnText4 text \"2 / 7\"", game.Screen());
 			Assert.Contains("PageGroup2/Achive_Bar1/Text1a text \"挑战不断\"", game.Screen()); // row 9
-			game.Press("1 Up", 1);
+			game.Send("1 Up", 1);
 			Assert.Contains("BtnText4 text \"1 / 7\"", game.Screen());
-			game.Press("1 Back");
+			game.Send("1 Back");
 			Assert.DoesNotContain("Achivement_System", game.Screen());
 			Assert.Equal("MainMenu", game.Is("UIProcess.MenuType"));
 			Assert.Empty(game.Errors());

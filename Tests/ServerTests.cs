@@ -12,7 +12,7 @@ public class ServerTests
 	static string[] Received(Game game) { lock (game.Platform.Received) return game.Platform.Received.ToArray(); }
 	static object Item(Game game, string key) { return game.Call("ShopProcess.GetItem", key); }
 	static bool CanUse(Game game, string key) { return (bool)Game.Of(Item(game, key), "CanUsed"); }
-	static bool Dialog(Game game, string type) { return game.Until(() => game.Is("MessageProcess.MsgType") == type && game.Is("MessageProcess.IsEnabled") == "True", 10); }
+	static bool Dialog(Game game, string type) { return Within(game, () => game.Is("MessageProcess.MsgType") == type && game.Is("MessageProcess.IsEnabled") == "True"); }
 	static void Start(Game game, object routine)
 	{
 		object me = game.Get("MessageProcess.Me");
@@ -22,10 +22,10 @@ public class ServerTests
 	// Main menu -> Shop -> clothing, the cursor on the first shop item (C04, the next page's first).
 	static object ShopAtC04(Game game)
 	{
-		game.Press("1 Down"); game.Press("1 Enter", 2);
+		game.Send("1 Down"); game.Send("1 Enter", 2);
 		Assert.Equal("ChooseItem", game.Is("UIProcess.MenuType"));
-		game.Press("1 Down"); game.Press("1 Down");
-		for (int i = 0; i < 4; i++) game.Press("1 Right");
+		game.Send("1 Down"); game.Send("1 Down");
+		for (int i = 0; i < 4; i++) game.Send("1 Right");
 		object shop = ((Array)game.Get("UIProcess.MenuProcess")).GetValue((int)Enum.Parse(game.Type("UIMenuType"), "ChooseItem"));
 		Assert.Equal("C04", Game.Of(((Array)Game.Of(shop, "PageItems")).GetValue(0), "Key"));
 		return shop;
@@ -33,9 +33,9 @@ public class ServerTests
 	// Enter on the item, then OK (Left from the highlighted Cancel) in the confirm dialog.
 	static void Buy(Game game)
 	{
-		game.Press("1 Enter");
+		game.Send("1 Enter");
 		Assert.True(Dialog(game, "ConformBuyClothing"), "confirm");
-		game.Press("1 Left"); game.Press("1 Enter");
+		game.Send("1 Left"); game.Send("1 Enter");
 	}
 
 	// As from the start program: the pairing screen, controller 1 connects, then the promotion comes.
@@ -43,11 +43,11 @@ public class ServerTests
 	{
 		var game = new Game(user, 0, dataPath);
 		Assert.True(game.Until(() => game.Is("DeviceProcess.IsEnabled") == "True" && game.Is("LoadingProcess.LoadingIsClose") == "True", 60), "pairing screen");
-		game.Platform.Command("connect 1");
+		game.Send("connect 1", 0);
 		return game.ToMainMenu();
 	}
 	// Frames with real-time pauses, for what waits on another thread (a download, the platform's answer).
-	static bool Within(Game game, Func<bool> condition, int tenths = 100)
+	internal static bool Within(Game game, Func<bool> condition, int tenths = 100)
 	{
 		for (int i = 0; i < tenths; i++, System.Threading.Thread.Sleep(20))
 			if (game.Until(condition, 0.1f)) return true;
@@ -60,20 +60,22 @@ public class ServerTests
 	{
 		using (var game = new Game(NewUser()).ToMainMenu())
 		{
-			Assert.Equal("0", game.Is("ShopProcess.Money"));
+			Assert.True(Within(game, () => game.Is("ServerProcess.ServerResult") == "Succeed"), "user info");
+			Assert.Equal("0 Shop 250", game.Is("ShopProcess.Money") + " " + Game.Of(Item(game, "C04"), "GetWay") + " " + Game.Of(Item(game, "C04"), "Money"));
 			Assert.True(CanUse(game, "C00"), "free item");
 			object shop = ShopAtC04(game);
 			Assert.Equal("250", ((string[])Game.Of(shop, "ItemMoneyStrs"))[0]);
 			Buy(game);
 			Assert.True(Dialog(game, "MoneyNotEnough"), "not enough money");
-			game.Press("1 Enter"); // Cancel
+			game.Send("1 Enter"); // Cancel
 			Assert.Equal("False ChooseItem False", game.Is("MessageProcess.IsEnabled") + " " + game.Is("UIProcess.MenuType") + " " + game.Quit);
 			Buy(game);
 			Assert.True(Dialog(game, "MoneyNotEnough"), "not enough money again");
-			game.Press("1 Left"); game.Press("1 Enter"); // OK
-			Assert.True(game.Until(() => game.Quit, 5), "exits");
+			game.Send("1 Left"); game.Send("1 Enter"); // OK
+			Assert.True(Within(game, () => game.Quit), "exits");
 			Assert.Contains("Recharge", Received(game));
 			Assert.False(CanUse(game, "C04"));
+			Assert.Empty(game.Errors());
 		}
 	}
 
@@ -85,18 +87,19 @@ public class ServerTests
 		using (var game = new Game(user).ToMainMenu())
 		{
 			data = game.DataPath;
-			Assert.True(game.Until(() => game.Is("ShopProcess.Money") == "300", 10), "money");
+			Assert.True(Within(game, () => game.Is("ShopProcess.Money") == "300"), "money");
 			object shop = ShopAtC04(game);
 			Buy(game);
-			Assert.True(game.Until(() => game.Is("ShopProcess.Money") == "50", 10), "paid");
+			Assert.True(Within(game, () => game.Is("ShopProcess.Money") == "50"), "paid");
 			game.Run(0.5f);
 			Assert.True(CanUse(game, "C04"));
 			Assert.Equal("", ((string[])Game.Of(shop, "ItemMoneyStrs"))[0]); // owned: no price
 			Assert.Equal("False", game.Is("MessageProcess.IsEnabled"));
+			Assert.Empty(game.Errors());
 		}
 		using (var game = new Game(user, dataPath: data).ToMainMenu())
 		{
-			Assert.True(game.Until(() => game.Is("ShopProcess.Money") == "50" && CanUse(game, "C04"), 10), "owned after a restart");
+			Assert.True(Within(game, () => game.Is("ShopProcess.Money") == "50" && CanUse(game, "C04")), "owned after a restart");
 		}
 	}
 
@@ -143,7 +146,7 @@ public class ServerTests
 		using (var game = new Game(user).ToMainMenu())
 		{
 			Start(game, game.Call("ServerProcess.ChallengeThred", 1, 12));
-			Assert.True(game.Until(() => Game.Web.Game.Owned(user).Contains("E01") && game.Is("MessageProcess.IsEnabled") == "False", 10), "reported");
+			Assert.True(Within(game, () => Game.Web.Game.Owned(user).Contains("E01") && game.Is("MessageProcess.IsEnabled") == "False"), "reported");
 			Assert.Equal("Succeed C01", game.Is("ServerProcess.ServerResult") + " " + game.Is("ServerProcess.ChallengeItemKey"));
 			Assert.True(CanUse(game, "E01") && CanUse(game, "C01"));
 			Assert.Contains("C01", Game.Web.Game.Owned(user));
@@ -160,17 +163,19 @@ public class ServerTests
 		{
 			Assert.True(Promotion(game), "promotion");
 			Assert.Contains("texture [promo.png]  at 0,0 size 1280x720", game.Screen());
-			game.Press(line, 1.5f);
+			game.Send(line, 0.1f);
 			if (exits)
 			{
-				Assert.True(game.Until(() => game.Quit, 5), "exits");
+				Assert.True(Within(game, () => game.Quit), "exits"); // on the platform's SwitchResult 0
 				Assert.Contains("SwitchGame:promo", Received(game));
 			}
 			else
 			{
+				Assert.True(game.Until(() => game.Is("DYMsgManager.IsEnable") == "False", 2), "closed");
 				Assert.DoesNotContain("promo.png", game.Screen());
 				Assert.Equal("MainMenu False", game.Is("UIProcess.MenuType") + " " + game.Quit);
 			}
+			Assert.Empty(game.Errors());
 		}
 	}
 
@@ -203,7 +208,7 @@ public class ServerTests
 		{
 			using (var game = Paired())
 			{
-				Assert.False(Promotion(game));
+				Assert.False(Within(game, () => game.Is("DYMsgDownload.IsFinish") == "True", 30));
 				Assert.False(File.Exists(Path.Combine(game.DataPath, "promo.png")));
 				Assert.DoesNotContain("promo.png", game.Screen());
 			}

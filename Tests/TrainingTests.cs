@@ -19,8 +19,6 @@ public class TrainingTests
 			for (int i = 0; i < 400 && game.Is("MainProcess.GameStep") != "ShowGift"; i++)
 			{
 				string step = game.Is("MainProcess.TrainingStep");
-				object me = game.Get("MainProcess.Me");
-				Console.Error.WriteLine(DateTime.Now.ToString("ss.fff") + " " + step + " " + game.Is("MainProcess.GameStep") + " " + Game.Of(me, "TrainingIndex") + " t " + game.Get("UnityEngine.Time.time") + " f " + game.Get("UnityEngine.Time.frameCount"));
 				if (step == "Conform") game.Press("1 Enter");
 				else if (step == "CheckPos") { if (wrongPos++ == 0) game.Key("F"); else game.Press("1 GoodPos"); }
 				else if (step == "CheckJump") game.Key("G");
