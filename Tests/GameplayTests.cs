@@ -9,7 +9,8 @@ public class GameplayTests
 	static object Player(Game game, int id) { return ((Array)game.Get("MainProcess.Players")).GetValue(id); }
 	static int Score(Game game, int id) { return (int)Game.Of(Player(game, id), "GameScore"); }
 	static string Step(Game game) { return game.Is("MainProcess.GameStep"); }
-	static void WaitFor(Game game, string step, float seconds = 30) { Assert.True(game.Until(() => Step(game) == step, seconds), step); }
+	// A step of a running game (after the main menu the last game's step is still there).
+	static void WaitFor(Game game, string step, float seconds = 30) { Assert.True(game.Until(() => game.Get("MainProcess.Me") != null && Step(game) == step, seconds), step); }
 	// The clip the avatar plays (Win, Lose, ...).
 	static string Action(Game game, int id) { return "" + Game.Of(Game.Of(Game.Of(Player(game, id), "Player"), "NowAction"), "ActionName"); }
 
@@ -20,7 +21,7 @@ public class GameplayTests
 		{
 			game.Press(id + " Ready", 0.2f);
 			game.Press(id + " " + throwLine, 0.3f);
-			if (i % 5 == 4) game.Run(1);
+			if (game.Is("MainProcess.BallCount").EndsWith("5") || game.Is("MainProcess.BallCount").EndsWith("0")) game.Run(1);
 		}
 	}
 
@@ -51,14 +52,13 @@ public class GameplayTests
 			Assert.Contains("GamingMessage/time_start texture basketeball_text_3", game.Screen());
 			WaitFor(game, "Playing", 10);
 			Throw(game, 1, 1, "Throw:0.03");
+			Assert.Contains("throw_resule texture PERFECT", game.Screen());
 			game.Run(1.5f);
 			Assert.Equal(1, Score(game, 1));
-			Assert.Contains("throw_resule texture PERFECT", game.Screen());
 			Throw(game, 1, 1, "Throw:-0.2");
 			Assert.Contains("throw_resule texture TOO LATE", game.Screen());
 			game.Run(1.5f);
 			Assert.Equal(1, Score(game, 1));
-			game.Run(1);
 			Throw(game, 1, 23, "Throw:0");
 			Assert.Equal("25", game.Is("MainProcess.BallCount"));
 			WaitFor(game, "EndWait", 10);
@@ -119,18 +119,18 @@ public class GameplayTests
 		using (var game = StartFromMenu(2, "1 Enter", "1 Down", "1 Down", "1 Enter", "1 Enter+", "1 Enter+", "1 Enter", "2 Enter+", "2 Enter+", "2 Enter"))
 		{
 			WaitFor(game, "Playing");
-			Throw(game, 1, 1, "Throw:0");
-			Assert.True(game.Until(() => game.Is("MainProcess.NowPlayerIndex") == "2" && Step(game) == "Playing", 120), "player 2");
+			Throw(game, 1, 25, "Throw:0");
+			Assert.True(game.Until(() => game.Is("MainProcess.NowPlayerIndex") == "2" && Step(game) == "Playing", 30), "player 2");
 			Assert.Contains("player_start texture 2p game player", game.Screen());
-			Throw(game, 2, 2, "Throw:0");
-			WaitFor(game, "EndWait", 120);
-			Assert.Equal("Win", Action(game, 2)); // 2 beats player 1's 1
+			Throw(game, 2, 25, "Throw:-0.2");
+			WaitFor(game, "EndWait", 10);
+			Assert.Equal("Lose", Action(game, 2)); // 0 against player 1's 30
 			ToResult(game, "Result2");
 			string screen = game.Screen();
 			for (int i = 0; i < 6; i++)
 			{
-				Assert.Contains("icon_1_1/text" + (i + 1) + " texture text_" + "010001"[i], screen);
-				Assert.Contains("icon_2/text" + (i + 1) + " texture text_" + "020002"[i], screen);
+				Assert.Contains("icon_1_1/text" + (i + 1) + " texture text_" + "200530"[i], screen);
+				Assert.Contains("icon_2/text" + (i + 1) + " texture text_0", screen);
 			}
 			Assert.Empty(game.Errors());
 		}
@@ -197,7 +197,7 @@ public class GameplayTests
 	[InlineData("9 5 0 0 0", 6, 7, "9 7 6 5 0", 2)]
 	public void RankingPlacesAScore(string before, int score, int player2, string after, int place)
 	{
-		using (var game = new Game())
+		using (var game = new Game(controllers: 0))
 		{
 			object main = Game.Of(Activator.CreateInstance(game.Type("UnityEngine.GameObject"), "Ranking"), "AddComponent", game.Type("MainProcess"));
 			int[] scores = (int[])game.Get("MainProcess.RecordScores");
@@ -223,7 +223,7 @@ public class GameplayTests
 	[InlineData(1, 0)]
 	public void RankingOfAnotherDayIsDropped(int daysAgo, int first)
 	{
-		using (var game = new Game())
+		using (var game = new Game(controllers: 0))
 		{
 			DateTime day = DateTime.Today.AddDays(-daysAgo);
 			game.Call("UnityEngine.PlayerPrefs.SetInt", "RecordScoreDate", day.Year * 10000 + day.Month * 100 + day.Day);
@@ -249,7 +249,7 @@ public class GameplayTests
 	[InlineData(-0.075f, 6)]
 	public void ThrowTimingIsRated(float offset, int rating)
 	{
-		using (var game = new Game())
+		using (var game = new Game(controllers: 0))
 		{
 			object player = Activator.CreateInstance(game.Type("PlayerData"));
 			Pad.SetField(player, "ThrowJumpHigh", offset);
@@ -263,7 +263,7 @@ public class GameplayTests
 	[Fact]
 	public void ChallengesUnlockTheirRewardsAndOnlyUsableItemsCanBeChosen()
 	{
-		using (var game = new Game())
+		using (var game = new Game(controllers: 0))
 		{
 			game.Call("UnityEngine.PlayerPrefs.SetString", "Challenge2", "1");
 			game.Call("ShopProcess.Init");

@@ -9,17 +9,17 @@ public class MenuTests
 	[Fact]
 	public void MainMenuButtonsOpenTheirScreens()
 	{
-		using (var game = new Game().ToMainMenu())
+		using (var game = new Game("menu-newcomer").ToMainMenu())
 		{
-			// Play before training is finished, Shop, Setting, Guide; Back returns (Up wraps to Exit).
+			// Play before training is finished, Shop, Setting, Guide (training); Back returns.
 			string[] opens = { "ChooseHand", "ChooseItem", "Setting", "ChooseHand" };
 			for (int i = 0; i < opens.Length; i++)
 			{
-				for (int d = 0; d < i; d++) game.Press("1 Down");
-				game.Press("1 Enter");
+				for (int d = 0; d < i; d++) game.Send("1 Down");
+				game.Send("1 Enter");
 				Assert.Equal(opens[i], game.Is("UIProcess.MenuType"));
 				if (i == 3) Assert.Equal("5", game.Is("MainProcess.GameMode")); // training
-				game.Press("1 Back");
+				game.Send("1 Back");
 				Assert.Equal("MainMenu", game.Is("UIProcess.MenuType"));
 			}
 			Assert.Empty(game.Errors());
@@ -34,23 +34,23 @@ public class MenuTests
 		{
 			data = game.DataPath;
 			Pad.SetField(game.Call("ShopProcess.GetItem", "E04"), "CanUsed", true);
-			game.Press("1 Enter");
+			game.Send("1 Enter");
 			Assert.Equal("ChooseMode", game.Is("UIProcess.MenuType"));
-			game.Press("1 Enter");                        // challenge
-			game.Press("1 Down"); game.Press("1 Enter", 1.5f); // level 20
+			game.Send("1 Enter");                        // challenge
+			game.Send("1 Down"); game.Send("1 Enter", 1.5f); // level 20
 			Assert.Equal("2", game.Is("MainProcess.ChallengeMode"));
 			Assert.Equal("ChooseSex", game.Is("UIProcess.MenuType"));
-			game.Press("1 Back"); game.Press("1 Back");
+			game.Send("1 Back"); game.Send("1 Back");
 			Assert.Equal("ChooseMode", game.Is("UIProcess.MenuType"));
-			game.Press("1 Down"); game.Press("1 Down"); game.Press("1 Enter"); // two players
-			game.Press("1 Down"); game.Press("1 Enter", 2.5f);  // 1P female
-			game.Press("1 Enter", 1.5f);                       // 1P right hand (the default)
+			game.Send("1 Down"); game.Send("1 Down"); game.Send("1 Enter"); // two players
+			game.Send("1 Down"); game.Send("1 Enter", 2.5f);  // 1P female
+			game.Send("1 Enter", 1.5f);                       // 1P right hand (the default)
 			Assert.Equal("ChooseItem", game.Is("UIProcess.MenuType"));
-			game.Press("1 Enter");                             // OK
+			game.Send("1 Enter");                             // OK
 			Assert.Equal("ChooseSex 2", game.Is("UIProcess.MenuType") + " " + game.Is("UIProcess.ChoosePlayerID"));
-			game.Press("2 Enter", 2.5f);                       // 2P male
-			game.Press("2 Up"); game.Press("2 Enter", 1.5f);   // 2P left hand
-			game.Press("2 Enter");                             // start
+			game.Send("2 Enter", 2.5f);                       // 2P male
+			game.Send("2 Up"); game.Send("2 Enter", 1.5f);   // 2P left hand
+			game.Send("2 Enter");                             // start
 			Assert.True(game.Until(() => game.Is("MainProcess.GameStep") == "StartWait", 20), "game start");
 			Assert.Equal("2", game.Is("MainProcess.GameMode"));
 		}
@@ -66,8 +66,8 @@ public class MenuTests
 	{
 		using (var game = new Game(controllers: 2).ToMainMenu())
 		{
-			game.Press("1 Up");
-			game.Press("1 Enter", 0.1f);
+			game.Send("1 Up");
+			game.Send("1 Enter", 0.1f);
 			Assert.Contains("FadeBlack", game.Screen());
 			Assert.True(game.Until(() => game.Quit, 2), "quit");
 			Func<bool> closed = () => { lock (game.Platform.Received) return game.Platform.Received.Contains("Dev 1 CloseGame") && game.Platform.Received.Contains("Dev 2 CloseGame"); };
@@ -86,8 +86,8 @@ public class MenuTests
 			game.Key("F11"); game.Key("F12");
 			Assert.Contains("box     \"", game.Screen()); // the log overlay
 			game.Key("F10");
-			game.Click("Female"); game.Click("Right");
-			Assert.Equal("1 1", Game.Of(Player(game, 1), "SexType") + " " + Game.Of(Player(game, 1), "HandType"));
+			game.Click("Female"); game.Click("Left");
+			Assert.Equal("1 0", Game.Of(Player(game, 1), "SexType") + " " + Game.Of(Player(game, 1), "HandType"));
 			game.Click("UI:ChooseMode");
 			Assert.Equal("ChooseMode", game.Is("UIProcess.MenuType"));
 			game.Click("Single Play");
@@ -108,7 +108,7 @@ public class MenuTests
 				Game.Of(go, "AddComponent", game.Type("UnityEngine.Animation"));
 				return Game.Of(go, "AddComponent", game.Type(name));
 			};
-			Func<object, string, float> at = (c, what) => (float)Game.Of(Game.Of(Game.Of(c, "transform"), what), what == "eulerAngles" ? "y" : what == "position" ? "x" : "y");
+			Func<object, string, float> at = (c, path) => { object v = Game.Of(c, "transform"); foreach (string m in path.Split('.')) v = Game.Of(v, m); return (float)v; };
 			object rotate = add("Rotate"), sample = add("MoveSample"), anim = add("PlayerAnimation"), sound = add("ItemSound"), tool = add("PribeLorTool");
 			add("SampleInfo"); add("AchivementTestBug");
 			Type key = game.Type("UnityEngine.Keyframe");
@@ -123,13 +123,13 @@ public class MenuTests
 			Assert.Equal("Skybox02", "" + Game.Of(game.Get("UnityEngine.RenderSettings.skybox"), "name"));
 
 			game.Run(0.55f);
-			Assert.InRange(at(tool, "localScale"), 0.4f, 0.6f); // the curve half way
-			Assert.InRange(at(rotate, "eulerAngles"), 44, 46);   // 45 degrees at once, then every second
+			Assert.InRange(at(tool, "localScale.y"), 0.4f, 0.6f); // the curve half way
+			Assert.InRange(at(rotate, "eulerAngles.y"), 44, 46);   // 45 degrees at once, then every second
 			game.Run(0.65f);
-			Assert.InRange(at(sample, "position"), 1.9f, 2.1f);  // iTween: 2 to the right ...
-			Assert.InRange(at(rotate, "eulerAngles"), 89, 91);
+			Assert.InRange(at(sample, "position.x"), 1.9f, 2.1f);  // iTween: 2 to the right ...
+			Assert.InRange(at(rotate, "eulerAngles.y"), 89, 91);
 			game.Run(1f);
-			Assert.InRange(at(sample, "position"), -0.1f, 0.1f); // ... and back
+			Assert.InRange(at(sample, "position.x"), -0.1f, 0.1f); // ... and back
 			Assert.Contains("iTween can spin", game.Screen());
 			Assert.True(game.Until(() => (bool)Game.Of(Game.Of(anim, "animation"), "IsPlaying", "Special"), 3), "player animation");
 			Assert.True(game.Until(() => Game.Of(Pad.Component(sound, game.Type("UnityEngine.AudioSource")), "clip") != null, 4), "item sound");
@@ -146,15 +146,8 @@ public class MenuTests
 
 static class Pad
 {
-	// Game.Send, but the frames run only once the line has reached the game (the platform relays it
-	// on another thread, and the fast clock may otherwise run past it).
-	public static void Press(this Game game, string line, float seconds = 0.5f)
-	{
-		var queue = (System.Collections.ICollection)Game.Of(((Array)game.Get("GameFifo.Devices")).GetValue(line[0] - '0'), "Messages");
-		game.Platform.Command(line);
-		for (int i = 0; i < 2000 && queue.Count == 0; i++) System.Threading.Thread.Sleep(1);
-		game.Run(seconds);
-	}
+	// Helpers (GameplayTests uses them too); Press is Game.Send, which now waits for the line itself.
+	public static void Press(this Game game, string line, float seconds = 0.5f) { game.Send(line, seconds); }
 	public static void SetField(object o, string name, object value) { o.GetType().GetField(name).SetValue(o, value); }
 	public static object Component(object o, Type type) { return o.GetType().GetMethod("GetComponent", new[] { typeof(Type) }).Invoke(o, new object[] { type }); }
 }

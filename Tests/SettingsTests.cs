@@ -12,7 +12,7 @@ public class SettingsTests
 
 	static void Open(Game game)
 	{
-		game.Press("1 Down"); game.Press("1 Down"); game.Press("1 Enter");
+		game.Send("1 Down"); game.Send("1 Down"); game.Send("1 Enter");
 		Assert.Equal("Setting", game.Is("UIProcess.MenuType"));
 	}
 
@@ -25,20 +25,20 @@ public class SettingsTests
 			data = game.DataPath;
 			Assert.Equal("0.5 0.5 1 0", Levels(game));
 			Open(game);
-			foreach (string key in new[] { "Right", "Down", "Left", "Down", "Left", "Down", "Right", "Down", "Right", "Right" }) game.Press("1 " + key, 0.1f);
-			game.Press("1 Enter");                                        // Save
+			foreach (string key in new[] { "Right", "Down", "Left", "Down", "Left", "Down", "Right", "Down", "Right", "Right" }) game.Send("1 " + key, 0.1f);
+			game.Send("1 Enter");                                        // Save
 			Assert.Equal("MainMenu", game.Is("UIProcess.MenuType"));
 			Assert.Equal("0.6 0.4 0 1", Levels(game));
 			Open(game);
-			game.Press("1 Right", 0.1f); game.Press("1 Down", 0.1f); game.Press("1 Right", 0.1f);
+			game.Send("1 Right", 0.1f); game.Send("1 Down", 0.1f); game.Send("1 Right", 0.1f);
 			Assert.Equal("0.7 0.5 0 1", Levels(game));
-			game.Press("1 Back");                                         // Cancel
+			game.Send("1 Back");                                         // Cancel
 			Assert.Equal("0.6 0.4 0 1 MainMenu", Levels(game) + " " + game.Is("UIProcess.MenuType"));
 			Open(game);
-			for (int i = 0; i < 4; i++) game.Press("1 Down", 0.1f);
-			game.Press("1 Right", 0.1f); game.Press("1 Enter");           // Default
+			for (int i = 0; i < 4; i++) game.Send("1 Down", 0.1f);
+			game.Send("1 Right", 0.1f); game.Send("1 Enter");           // Default
 			Assert.Equal("0.5 0.5 1 0 Setting", Levels(game) + " " + game.Is("UIProcess.MenuType"));
-			game.Press("1 Back");
+			game.Send("1 Back");
 		}
 		using (var game = new Game(dataPath: data).ToMainMenu())
 		{
@@ -58,11 +58,11 @@ public class SettingsTests
 			{
 				for (int row = 0; row < 4; row++)
 				{
-					for (int i = 0; i < 12; i++) game.Press(end == 0 ? "1 Right" : "1 Left", 0.05f);
-					game.Press("1 Down", 0.05f);
+					for (int i = 0; i < 12; i++) game.Send(end == 0 ? "1 Right" : "1 Left", 0.05f);
+					game.Send("1 Down", 0.05f);
 				}
 				ends[end] = Levels(game);
-				game.Press("1 Down", 0.05f); // from the buttons' row back to the top
+				game.Send("1 Down", 0.05f); // from the buttons' row back to the top
 			}
 			Assert.Equal(new[] { "1.0 1.0 2 1", "0.0 0.0 0 0" }, ends);
 		}

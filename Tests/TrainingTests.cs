@@ -8,34 +8,34 @@ public class TrainingTests
 	[Fact]
 	public void GuideTeachesToTheEndAndGivesE04AndItsBall()
 	{
-		using (var game = new Game().ToMainMenu())
+		using (var game = new Game("trainee").ToMainMenu())
 		{
-			game.Press("1 Down"); game.Press("1 Down"); game.Press("1 Down");
-			game.Press("1 Enter");            // Guide
-			game.Press("1 Enter");            // the hand (right, the default)
+			game.Send("1 Down"); game.Send("1 Down"); game.Send("1 Down");
+			game.Send("1 Enter");            // Guide
+			game.Send("1 Enter");            // the hand (right, the default)
 			Assert.True(game.Until(() => game.Is("MainProcess.TrainingStep") == "Conform", 30), "teacher speaks");
 			Assert.Contains("label   \"大家好", game.Screen());
 			int wrongPos = 0;
 			for (int i = 0; i < 400 && game.Is("MainProcess.GameStep") != "ShowGift"; i++)
 			{
 				string step = game.Is("MainProcess.TrainingStep");
-				if (step == "Conform") game.Press("1 Enter");
-				else if (step == "CheckPos") { if (wrongPos++ == 0) game.Key("F"); else game.Press("1 GoodPos"); }
+				if (step == "Conform") game.Send("1 Enter");
+				else if (step == "CheckPos") { if (wrongPos++ == 0) game.Key("F"); else game.Send("1 GoodPos"); }
 				else if (step == "CheckJump") game.Key("G");
-				else if (step == "CheckThrow") game.Press("1 Throw:0.03");
-				else if (step == "CheckFull") { game.Press("1 Ready"); game.Press("1 Throw:0.03"); }
+				else if (step == "CheckThrow") game.Send("1 Throw:0.03");
+				else if (step == "CheckFull") { game.Send("1 Ready"); game.Send("1 Throw:0.03"); }
 				else game.Run(0.5f);
 			}
 			Assert.Equal("ResultGift", game.Is("UIProcess.MenuType"));
 			Assert.Contains("UI_ResultGift/btn_ok", game.Screen());
-			Assert.True((bool)Game.Of(game.Call("ShopProcess.GetItem", "E04"), "CanUsed"), "E04");
+			Assert.NotNull(game.Call("UnityEngine.GameObject.Find", "UIProcess/UI_ResultGift/resultresult/Ball"));
 			Assert.True((bool)Game.Of(game.Call("ShopProcess.GetItem", "B02"), "CanUsed"), "its ball");
 			Assert.Equal(1, game.Call("UnityEngine.PlayerPrefs.GetInt", "AchievementVar finish teaching mode"));
 			game.Run(0.5f);
-			game.Press("1 Enter", 1);
+			game.Send("1 Enter", 1);
 			Assert.Equal("MainMenu", game.Is("UIProcess.MenuType"));
-			game.Press("1 Enter");
-			Assert.Equal("ChooseMode", game.Is("UIProcess.MenuType"));
+			game.Send("1 Enter");
+			Assert.Equal("ChooseMode", game.Is("UIProcess.MenuType")); // E04 is owned
 			Assert.Empty(game.Errors());
 		}
 	}

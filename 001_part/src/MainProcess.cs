@@ -1764,6 +1764,10 @@ public class MainProcess : MonoBehaviour
 				
 				RecordScores[i] = Score;
 				RecordNames[i] = Name;
+				// The other player's place (mode 2 ranks both) moves down with its entry, or drops out.
+				PlayerData Other = Players[3 - PlayerIndex];
+				if(Other.NowRecordRanking >= i)
+					Other.NowRecordRanking = Other.NowRecordRanking < RecordScores.Length - 1 ? Other.NowRecordRanking + 1 : -1;
 				break;
 			}
 		}
