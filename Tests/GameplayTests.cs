@@ -19,9 +19,9 @@ public class GameplayTests
 	{
 		for (int i = 0; i < n && Step(game) == "Playing"; i++)
 		{
-			game.Press(id + " Ready", 0.2f);
-			game.Press(id + " " + throwLine, 0.3f);
-			if (game.Is("MainProcess.BallCount").EndsWith("5") || game.Is("MainProcess.BallCount").EndsWith("0")) game.Run(1);
+			game.Send(id + " Ready", 0.2f);
+			game.Send(id + " " + throwLine, 0.3f);
+			if ((int)game.Get("MainProcess.BallCount") % 5 == 0) game.Run(1);
 		}
 	}
 
@@ -37,7 +37,7 @@ public class GameplayTests
 	{
 		var game = new Game(controllers: controllers).ToMainMenu();
 		Pad.SetField(game.Call("ShopProcess.GetItem", "E04"), "CanUsed", true); // training finished
-		foreach (string line in lines) game.Press(line.TrimEnd('+'), line.EndsWith("+") ? 2.5f : 0.5f);
+		foreach (string line in lines) game.Send(line.TrimEnd('+'), line.EndsWith("+") ? 2.5f : 0.5f);
 		return game;
 	}
 
@@ -67,13 +67,13 @@ public class GameplayTests
 			ToResult(game, "Result1");
 			string screen = game.Screen();
 			for (int i = 0; i < 6; i++) Assert.Contains("icon_1/text" + (i + 1) + " texture text_" + "190529"[i], screen);
-			game.Press("1 Enter", 1);
+			game.Send("1 Enter", 1);
 			Assert.Equal("Ranking", game.Is("UIProcess.MenuType"));
 			Assert.Contains("UI_Ranking/icon_1/Score11 texture text_9", game.Screen());
 			Assert.Equal("29 Male00 29", game.Call("UnityEngine.PlayerPrefs.GetInt", "RecordScore0") + " " + game.Call("UnityEngine.PlayerPrefs.GetString", "RecordName0") + " " + game.Call("UnityEngine.PlayerPrefs.GetInt", "RecordTopScore"));
-			game.Press("1 Enter", 1);
+			game.Send("1 Enter", 1);
 			Assert.Equal("End", game.Is("UIProcess.MenuType"));
-			game.Press("1 Back");                  // the end screen's "main menu"
+			game.Send("1 Back");                  // the end screen's "main menu"
 			Assert.Equal("MainMenu", game.Is("UIProcess.MenuType"));
 			Assert.Empty(game.Errors());
 		}
@@ -95,19 +95,19 @@ public class GameplayTests
 			game.Key("F10"); game.Click("Single Play");
 			WaitFor(game, "Playing");
 			Throw(game, 1, 1, "Throw:0");
-			game.Press("1 Back");
+			game.Send("1 Back");
 			Assert.Equal("Pause 0", game.Is("UIProcess.MenuType") + " " + game.Is("UnityEngine.Time.timeScale"));
 			Assert.Contains("UI_Pause/btn/btn_continue", game.Screen());
-			game.Press("1 Enter", 1.5f);              // continue
+			game.Send("1 Enter", 1.5f);              // continue
 			Assert.Equal("Gaming 1 1", game.Is("UIProcess.MenuType") + " " + game.Is("UnityEngine.Time.timeScale") + " " + Score(game, 1));
-			game.Press("1 Back"); game.Press("1 Down"); game.Press("1 Enter"); // restart
+			game.Send("1 Back"); game.Send("1 Down"); game.Send("1 Enter"); // restart
 			WaitFor(game, "StartWait");
 			Assert.Equal(0, Score(game, 1));
-			game.Press("1 Back"); game.Press("1 Down"); game.Press("1 Down"); game.Press("1 Enter"); // main menu
+			game.Send("1 Back"); game.Send("1 Down"); game.Send("1 Down"); game.Send("1 Enter"); // main menu
 			Assert.Equal("MainMenu 1", game.Is("UIProcess.MenuType") + " " + game.Is("UnityEngine.Time.timeScale"));
 			game.Key("F10"); game.Click("Single Play");
 			WaitFor(game, "StartWait");
-			game.Press("1 Back"); game.Press("1 Up"); game.Press("1 Enter"); // leave
+			game.Send("1 Back"); game.Send("1 Up"); game.Send("1 Enter"); // leave
 			Assert.True(game.Until(() => game.Quit, 5), "quit");
 			Assert.Empty(game.Errors());
 		}
@@ -150,10 +150,10 @@ public class GameplayTests
 			WaitFor(game, "EndWait", 120);
 			Assert.Contains("GamingMessage/resule_end texture " + picture, game.Screen());
 			ToResult(game, "Result1");
-			game.Press("1 Enter", 1);
+			game.Send("1 Enter", 1);
 			Assert.Equal(afterResult, game.Is("UIProcess.MenuType"));
 			Assert.Equal(throws == 10, (bool)Game.Of(game.Call("ShopProcess.GetItem", "C01"), "CanUsed"));
-			game.Press("1 Enter", 1);
+			game.Send("1 Enter", 1);
 			Assert.Equal("End", game.Is("UIProcess.MenuType"));
 			Assert.Empty(game.Errors());
 		}
@@ -170,8 +170,8 @@ public class GameplayTests
 			Assert.Equal("GamingPK", game.Is("UIProcess.MenuType"));
 			for (int i = 0; i < 3; i++)
 			{
-				game.Press("1 Ready", 0.1f); game.Press("2 Ready", 0.1f);
-				game.Press("1 Throw:0", 0.1f); game.Press("2 Throw:0.2", 1.5f);
+				game.Send("1 Ready", 0.1f); game.Send("2 Ready", 0.1f);
+				game.Send("1 Throw:0", 0.1f); game.Send("2 Throw:0.2", 1.5f);
 			}
 			// Every PK ball is a money ball; player 1's item plays on player 2's goal.
 			Assert.Equal("6 0", Score(game, 1) + " " + Score(game, 2));
