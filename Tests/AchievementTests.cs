@@ -20,7 +20,7 @@ public class AchievementTests
 			Assert.Contains("TitleText text \"目前达成的成就  1 / 50\"", screen);
 			Assert.Contains("PageGroup2/Achive_Bar1/Text1a text \"新手上路\"", screen);
 			Assert.Contains("BtnText4 text \"1 / 7\"", screen);
-			Assert.True(ServerTests.Within(game, () => game.Screen().Contains("BtnText7 text \"40\"")), "the platform's reward points");
+			Assert.True(game.Within(() => game.Screen().Contains("BtnText7 text \"40\"")), "the platform's reward points");
 			game.Send("1 Down", 1);
 			Assert.Contains("BtnText4 text \"2 / 7\"", game.Screen());
 			Assert.Contains("PageGroup2/Achive_Bar1/Text1a text \"挑战不断\"", game.Screen()); // row 9

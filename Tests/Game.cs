@@ -93,8 +93,20 @@ public sealed class Game : IDisposable
 		throw new MissingMemberException(target.GetType().Name, member);
 	}
 
+	public static void SetField(object target, string name, object value) { target.GetType().GetField(name).SetValue(target, value); }
+	public static object Component(object gameObject, Type type) { return gameObject.GetType().GetMethod("GetComponent", new[] { typeof(Type) }).Invoke(gameObject, new object[] { type }); }
+
 	public string Is(string path) { return "" + Get(path); }
 	public bool Until(Func<bool> condition, float seconds = 30) { return (bool)Call("UnityEngine.Engine.RunUntil", condition, seconds); }
+	// Frames until the condition holds, within the game seconds given and at least 2 real seconds, with short
+	// real pauses: for what another thread brings (the platform's lines, the servers' answers).
+	public bool Within(Func<bool> condition, float seconds = 10)
+	{
+		var real = System.Diagnostics.Stopwatch.StartNew();
+		for (float t = 0; t < seconds || real.ElapsedMilliseconds < 2000; t += 0.1f, System.Threading.Thread.Sleep(20))
+			if (Until(condition, t < seconds ? 0.1f : 0.04f)) return true;
+		return false;
+	}
 	public void Run(float seconds) { Call("UnityEngine.Engine.Run", seconds); }
 	public bool Quit { get { return (bool)Get("UnityEngine.Engine.QuitRequested"); } }
 	public string Screen() { return (string)Call("UnityEngine.Engine.DescribeScreen"); }

@@ -36,7 +36,7 @@ public class GameplayTests
 	static Game StartFromMenu(int controllers, params string[] lines)
 	{
 		var game = new Game(controllers: controllers).ToMainMenu();
-		Pad.SetField(game.Call("ShopProcess.GetItem", "E04"), "CanUsed", true); // training finished
+		Game.SetField(game.Call("ShopProcess.GetItem", "E04"), "CanUsed", true); // training finished
 		foreach (string line in lines) game.Send(line.TrimEnd('+'), line.EndsWith("+") ? 2.5f : 0.5f);
 		return game;
 	}
@@ -164,7 +164,7 @@ public class GameplayTests
 	{
 		using (var game = new Game(controllers: 2).ToMainMenu())
 		{
-			Pad.SetField(Player(game, 1), "ItemType", 1);
+			Game.SetField(Player(game, 1), "ItemType", 1);
 			game.Key("F10"); game.Click("PK");
 			WaitFor(game, "Playing");
 			Assert.Equal("GamingPK", game.Is("UIProcess.MenuType"));
@@ -204,9 +204,9 @@ public class GameplayTests
 			int[] given = before.Split(' ').Select(int.Parse).ToArray();
 			Array.Copy(given, scores, 5);
 			for (int i = 0; i < 5; i++) ((string[])game.Get("MainProcess.RecordNames"))[i] = given[i] > 0 ? "Old" : "";
-			Pad.SetField(Player(game, 1), "GameScore", score);
-			Pad.SetField(Player(game, 2), "GameScore", player2);
-			Pad.SetField(Player(game, 1), "Name", "New");
+			Game.SetField(Player(game, 1), "GameScore", score);
+			Game.SetField(Player(game, 2), "GameScore", player2);
+			Game.SetField(Player(game, 1), "Name", "New");
 			Game.Of(main, "CalculateRanking", 1);
 			if (player2 > 0) Game.Of(main, "CalculateRanking", 2);
 			Assert.Equal(after, string.Join(" ", scores));
@@ -252,7 +252,7 @@ public class GameplayTests
 		using (var game = new Game(controllers: 0))
 		{
 			object player = Activator.CreateInstance(game.Type("PlayerData"));
-			Pad.SetField(player, "ThrowJumpHigh", offset);
+			Game.SetField(player, "ThrowJumpHigh", offset);
 			Assert.Equal(rating, Game.Of(player, "GetThrowJumpHighResule"));
 			Assert.Equal(0, Game.Of(player, "GetThrowJumpHighResule"));
 		}

@@ -33,7 +33,7 @@ public class MenuTests
 		using (var game = new Game(controllers: 2).ToMainMenu())
 		{
 			data = game.DataPath;
-			Pad.SetField(game.Call("ShopProcess.GetItem", "E04"), "CanUsed", true);
+			Game.SetField(game.Call("ShopProcess.GetItem", "E04"), "CanUsed", true);
 			game.Send("1 Enter");
 			Assert.Equal("ChooseMode", game.Is("UIProcess.MenuType"));
 			game.Send("1 Enter");                        // challenge
@@ -114,11 +114,11 @@ public class MenuTests
 			Type key = game.Type("UnityEngine.Keyframe");
 			Array keys = Array.CreateInstance(key, 2);
 			keys.SetValue(Activator.CreateInstance(key, 0f, 0f), 0); keys.SetValue(Activator.CreateInstance(key, 1f, 1f), 1);
-			Pad.SetField(tool, "mCurve", Activator.CreateInstance(game.Type("UnityEngine.AnimationCurve"), new object[] { keys }));
-			Pad.SetField(tool, "mMoveScaleY", true);
-			Pad.SetField(sound, "SoundClip", game.Call("UnityEngine.Resources.Load", "Audio/voc_menu_move"));
+			Game.SetField(tool, "mCurve", Activator.CreateInstance(game.Type("UnityEngine.AnimationCurve"), new object[] { keys }));
+			Game.SetField(tool, "mMoveScaleY", true);
+			Game.SetField(sound, "SoundClip", game.Call("UnityEngine.Resources.Load", "Audio/voc_menu_move"));
 			game.Set("ItemSound.IsEnabled", true);
-			object sky = Pad.Component(game.Call("UnityEngine.Resources.Load", "PrefabScene/MainProcess"), game.Type("SkyboxControl"));
+			object sky = Game.Component(game.Call("UnityEngine.Resources.Load", "PrefabScene/MainProcess"), game.Type("SkyboxControl"));
 			Game.Of(sky, "setSkybox", 1);
 			Assert.Equal("Skybox02", "" + Game.Of(game.Get("UnityEngine.RenderSettings.skybox"), "name"));
 
@@ -132,7 +132,7 @@ public class MenuTests
 			Assert.InRange(at(sample, "position.x"), -0.1f, 0.1f); // ... and back
 			Assert.Contains("iTween can spin", game.Screen());
 			Assert.True(game.Until(() => (bool)Game.Of(Game.Of(anim, "animation"), "IsPlaying", "Special"), 3), "player animation");
-			Assert.True(game.Until(() => Game.Of(Pad.Component(sound, game.Type("UnityEngine.AudioSource")), "clip") != null, 4), "item sound");
+			Assert.True(game.Until(() => Game.Of(Game.Component(sound, game.Type("UnityEngine.AudioSource")), "clip") != null, 4), "item sound");
 
 			game.Call("UnityEngine.GUI.HostType", "play nomal mode"); game.Run(0.1f);
 			game.Call("UnityEngine.GUI.HostClickPoint", 230f, 110f); game.Run(0.1f);
@@ -142,12 +142,4 @@ public class MenuTests
 			Assert.Empty(game.Errors());
 		}
 	}
-}
-
-static class Pad
-{
-	// Helpers (GameplayTests uses them too); Press is Game.Send, which now waits for the line itself.
-	public static void Press(this Game game, string line, float seconds = 0.5f) { game.Send(line, seconds); }
-	public static void SetField(object o, string name, object value) { o.GetType().GetField(name).SetValue(o, value); }
-	public static object Component(object o, Type type) { return o.GetType().GetMethod("GetComponent", new[] { typeof(Type) }).Invoke(o, new object[] { type }); }
 }

@@ -12,31 +12,21 @@ public class PairingTests
 	static object Dev(Game game, int id) { return ((Array)game.Get("GameFifo.Devices")).GetValue(id); }
 	static string QrShown(Game game) { return game.Screen().Split('\n').FirstOrDefault(l => l.Contains("UI_Device/connect_/two-dimension code texture ")); }
 
-	// Frames until the condition holds, within the game seconds given and at least 2 real seconds, the time
-	// the platform's thread has to deliver its lines.
-	static bool Within(Game game, Func<bool> condition, float seconds)
-	{
-		var real = System.Diagnostics.Stopwatch.StartNew();
-		for (float t = 0; t < seconds || real.ElapsedMilliseconds < 2000; t += 0.2f, System.Threading.Thread.Sleep(1))
-			if (game.Until(condition, t < seconds ? 0.2f : 0.04f)) return true;
-		return false;
-	}
-
 	[Fact]
 	public void ShowsTheQrOfController1UntilItConnects()
 	{
 		using (var game = new Game(controllers: 0))
 		{
-			Assert.True(Within(game, () => game.Is("LoadingProcess.LoadingIsClose") == "True" && game.Is("DeviceProcess.IsEnabled") == "True", 60), "pairing screen");
-			Assert.True(Within(game, () => QrShown(game) != null, 3), "QR texture");
+			Assert.True(game.Within(() => game.Is("LoadingProcess.LoadingIsClose") == "True" && game.Is("DeviceProcess.IsEnabled") == "True", 60), "pairing screen");
+			Assert.True(game.Within(() => QrShown(game) != null, 3), "QR texture");
 			Assert.Contains("texture QR gamehall-pair:1:", QrShown(game));
 			Assert.Contains("UI_Device/icon_connect_device texture basketball_shop_1p", game.Screen());
 			game.Platform.Command("connect 1");
-			Assert.True(Within(game, () => game.Is("DeviceProcess.IsEnabled") == "False", 3), "closed by connect");
+			Assert.True(game.Within(() => game.Is("DeviceProcess.IsEnabled") == "False", 3), "closed by connect");
 			Assert.Null(QrShown(game));
 			// A disconnect reaches the game's Status and brings the screen back.
 			game.Platform.Command("disconnect 1");
-			Assert.True(Within(game, () => QrShown(game) != null, 3), "shown again");
+			Assert.True(game.Within(() => QrShown(game) != null, 3), "shown again");
 			Assert.Equal("None", "" + Game.Of(Dev(game, 1), "Status"));
 			Assert.Empty(game.Errors());
 		}
@@ -47,11 +37,11 @@ public class PairingTests
 	{
 		using (var game = new Game(controllers: 0))
 		{
-			Assert.True(Within(game, () => game.Is("LoadingProcess.LoadingIsClose") == "True" && game.Is("DeviceProcess.IsEnabled") == "True", 60), "pairing screen");
+			Assert.True(game.Within(() => game.Is("LoadingProcess.LoadingIsClose") == "True" && game.Is("DeviceProcess.IsEnabled") == "True", 60), "pairing screen");
 			game.Run(0.5f);
 			game.Platform.Command("1 Enter");
-			Assert.True(Within(game, () => game.Quit, 3), "quit");
-			Assert.True(Within(game, () => { lock (game.Platform.Received) return game.Platform.Received.Contains("Dev 1 CloseGame"); }, 1), "CloseGame");
+			Assert.True(game.Within(() => game.Quit, 3), "quit");
+			Assert.True(game.Within(() => { lock (game.Platform.Received) return game.Platform.Received.Contains("Dev 1 CloseGame"); }, 1), "CloseGame");
 		}
 	}
 
@@ -61,10 +51,10 @@ public class PairingTests
 		using (var game = new Game(controllers: 1).ToMainMenu())
 		{
 			game.Call("UIProcess.SetGameMode", mode);
-			Assert.True(Within(game, () => QrShown(game) != null, 3), "pairing screen");
+			Assert.True(game.Within(() => QrShown(game) != null, 3), "pairing screen");
 			Assert.Contains("texture QR gamehall-pair:2:", QrShown(game));
 			game.Platform.Command("connect 2");
-			Assert.True(Within(game, () => game.Is("DeviceProcess.IsEnabled") == "False", 3), "closed by connect");
+			Assert.True(game.Within(() => game.Is("DeviceProcess.IsEnabled") == "False", 3), "closed by connect");
 		}
 	}
 
@@ -97,12 +87,12 @@ public class PairingTests
 		using (var game = new Game(controllers: 0))
 		{
 			object dev = Dev(game, 1);
-			Assert.True(Within(game, () => Game.Of(dev, "QREncodeTexture") != null, 60), "QR texture");
+			Assert.True(game.Within(() => Game.Of(dev, "QREncodeTexture") != null, 60), "QR texture");
 			object first = Game.Of(dev, "QREncodeTexture");
 			string[] pairing = (string[])Game.Of(game.Platform, "pairing");
 			AssertQrPng((byte[])Game.Of(first, "EncodeToPNG"), pairing[1]);
 			pairing[1] = "gamehall-pair:1:" + new string('7', 60);
-			Assert.True(Within(game, () => Game.Of(dev, "QREncodeTexture") != first, 5), "new texture");
+			Assert.True(game.Within(() => Game.Of(dev, "QREncodeTexture") != first, 5), "new texture");
 			AssertQrPng((byte[])Game.Of(Game.Of(dev, "QREncodeTexture"), "EncodeToPNG"), pairing[1]);
 		}
 	}
@@ -138,7 +128,7 @@ public class PairingTests
 		using (var game = new Game(user))
 		{
 			object info = game.Get("GameFifo.UserInfo");
-			Assert.True(Within(game, () => (bool)Game.Of(info, "IsRead"), 3), "reply");
+			Assert.True(game.Within(() => (bool)Game.Of(info, "IsRead"), 3), "reply");
 			Assert.Equal(user ?? "", Game.Of(info, "UserID"));
 			Assert.Equal(user == null ? "" : "token-" + user, Game.Of(info, "Token"));
 		}

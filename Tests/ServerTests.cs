@@ -12,7 +12,7 @@ public class ServerTests
 	static string[] Received(Game game) { lock (game.Platform.Received) return game.Platform.Received.ToArray(); }
 	static object Item(Game game, string key) { return game.Call("ShopProcess.GetItem", key); }
 	static bool CanUse(Game game, string key) { return (bool)Game.Of(Item(game, key), "CanUsed"); }
-	static bool Dialog(Game game, string type) { return Within(game, () => game.Is("MessageProcess.MsgType") == type && game.Is("MessageProcess.IsEnabled") == "True"); }
+	static bool Dialog(Game game, string type) { return game.Within(() => game.Is("MessageProcess.MsgType") == type && game.Is("MessageProcess.IsEnabled") == "True"); }
 	static void Start(Game game, object routine)
 	{
 		object me = game.Get("MessageProcess.Me");
@@ -47,20 +47,14 @@ public class ServerTests
 		return game.ToMainMenu();
 	}
 	// Frames with real-time pauses, for what waits on another thread (a download, the platform's answer).
-	internal static bool Within(Game game, Func<bool> condition, int tenths = 100)
-	{
-		for (int i = 0; i < tenths; i++, System.Threading.Thread.Sleep(20))
-			if (game.Until(condition, 0.1f)) return true;
-		return false;
-	}
-	static bool Promotion(Game game) { return Within(game, () => game.Is("DYMsgManager.IsEnable") == "True" && game.Is("DYMsgDownload.IsFinish") == "True"); }
+	static bool Promotion(Game game) { return game.Within(() => game.Is("DYMsgManager.IsEnable") == "True" && game.Is("DYMsgDownload.IsFinish") == "True"); }
 
 	[Fact]
 	public void ANewUserHasNoMoneyAndAShortBuyOffersARechargeThatExits()
 	{
 		using (var game = new Game(NewUser()).ToMainMenu())
 		{
-			Assert.True(Within(game, () => game.Is("ServerProcess.ServerResult") == "Succeed"), "user info");
+			Assert.True(game.Within(() => game.Is("ServerProcess.ServerResult") == "Succeed"), "user info");
 			Assert.Equal("0 Shop 250", game.Is("ShopProcess.Money") + " " + Game.Of(Item(game, "C04"), "GetWay") + " " + Game.Of(Item(game, "C04"), "Money"));
 			Assert.True(CanUse(game, "C00"), "free item");
 			object shop = ShopAtC04(game);
@@ -72,7 +66,7 @@ public class ServerTests
 			Buy(game);
 			Assert.True(Dialog(game, "MoneyNotEnough"), "not enough money again");
 			game.Send("1 Left"); game.Send("1 Enter"); // OK
-			Assert.True(Within(game, () => game.Quit), "exits");
+			Assert.True(game.Within(() => game.Quit), "exits");
 			Assert.Contains("Recharge", Received(game));
 			Assert.False(CanUse(game, "C04"));
 			Assert.Empty(game.Errors());
@@ -87,10 +81,10 @@ public class ServerTests
 		using (var game = new Game(user).ToMainMenu())
 		{
 			data = game.DataPath;
-			Assert.True(Within(game, () => game.Is("ShopProcess.Money") == "300"), "money");
+			Assert.True(game.Within(() => game.Is("ShopProcess.Money") == "300"), "money");
 			object shop = ShopAtC04(game);
 			Buy(game);
-			Assert.True(Within(game, () => game.Is("ShopProcess.Money") == "50"), "paid");
+			Assert.True(game.Within(() => game.Is("ShopProcess.Money") == "50"), "paid");
 			game.Run(0.5f);
 			Assert.True(CanUse(game, "C04"));
 			Assert.Equal("", ((string[])Game.Of(shop, "ItemMoneyStrs"))[0]); // owned: no price
@@ -99,7 +93,7 @@ public class ServerTests
 		}
 		using (var game = new Game(user, dataPath: data).ToMainMenu())
 		{
-			Assert.True(Within(game, () => game.Is("ShopProcess.Money") == "50" && CanUse(game, "C04")), "owned after a restart");
+			Assert.True(game.Within(() => game.Is("ShopProcess.Money") == "50" && CanUse(game, "C04")), "owned after a restart");
 		}
 	}
 
@@ -113,7 +107,7 @@ public class ServerTests
 			game.Set("ServerProcess.Token", "stale");
 			game.Set("ServerProcess.ServerResult", Enum.Parse(game.Type("enumServerResult"), "None"));
 			Start(game, game.Call("ServerProcess.GetUserInfoThred"));
-			Assert.True(Within(game, () => game.Is("ServerProcess.ServerResult") == "Succeed", 150), "retried");
+			Assert.True(game.Within(() => game.Is("ServerProcess.ServerResult") == "Succeed", 15), "retried");
 			Assert.Contains("RefreshToken", Received(game));
 			Assert.Equal("70", game.Is("ShopProcess.Money"));
 			Assert.Equal(game.Platform.TokenOf(user), game.Get("ServerProcess.Token"));
@@ -146,7 +140,7 @@ public class ServerTests
 		using (var game = new Game(user).ToMainMenu())
 		{
 			Start(game, game.Call("ServerProcess.ChallengeThred", 1, 12));
-			Assert.True(Within(game, () => Game.Web.Game.Owned(user).Contains("E01") && game.Is("MessageProcess.IsEnabled") == "False"), "reported");
+			Assert.True(game.Within(() => Game.Web.Game.Owned(user).Contains("E01") && game.Is("MessageProcess.IsEnabled") == "False"), "reported");
 			Assert.Equal("Succeed C01", game.Is("ServerProcess.ServerResult") + " " + game.Is("ServerProcess.ChallengeItemKey"));
 			Assert.True(CanUse(game, "E01") && CanUse(game, "C01"));
 			Assert.Contains("C01", Game.Web.Game.Owned(user));
@@ -166,7 +160,7 @@ public class ServerTests
 			game.Send(line, 0.1f);
 			if (exits)
 			{
-				Assert.True(Within(game, () => game.Quit), "exits"); // on the platform's SwitchResult 0
+				Assert.True(game.Within(() => game.Quit), "exits"); // on the platform's SwitchResult 0
 				Assert.Contains("SwitchGame:promo", Received(game));
 			}
 			else
@@ -208,7 +202,7 @@ public class ServerTests
 		{
 			using (var game = Paired())
 			{
-				Assert.False(Within(game, () => game.Is("DYMsgDownload.IsFinish") == "True", 30));
+				Assert.False(game.Within(() => game.Is("DYMsgDownload.IsFinish") == "True", 3));
 				Assert.False(File.Exists(Path.Combine(game.DataPath, "promo.png")));
 				Assert.DoesNotContain("promo.png", game.Screen());
 			}
