@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Resources. The game's prefabs come from plain data files
-// (Resources/Prefabs/*.prefabs, see Prefabs/README in the game's data); text files are TextAssets;
+// (Resources/Prefabs/*.prefabs, the format at the top of Scene.prefabs); text files are TextAssets;
 // everything else is art and gets a blank placeholder of its folder's kind.
 using System;
 using System.Collections.Generic;
