@@ -124,10 +124,10 @@ public class MenuTests
 
 			game.Run(0.55f);
 			Assert.InRange(at(tool, "localScale.y"), 0.4f, 0.6f); // the curve half way
-			Assert.InRange(at(rotate, "eulerAngles.y"), 44, 46);   // 45 degrees at once, then every second
+			Assert.InRange(at(rotate, "localEulerAngles.y"), 44, 46);   // 45 degrees at once, then every second
 			game.Run(0.65f);
 			Assert.InRange(at(sample, "position.x"), 1.9f, 2.1f);  // iTween: 2 to the right ...
-			Assert.InRange(at(rotate, "eulerAngles.y"), 89, 91);
+			Assert.InRange(at(rotate, "localEulerAngles.y"), 89, 91);
 			game.Run(1f);
 			Assert.InRange(at(sample, "position.x"), -0.1f, 0.1f); // ... and back
 			Assert.Contains("iTween can spin", game.Screen());

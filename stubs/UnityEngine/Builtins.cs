@@ -19,7 +19,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		Material mat;
 		public Material material { get { return mat ?? (mat = new Material()); } set { mat = value; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		internal override object Copy() { var r = (Renderer)base.Copy(); if (mat != null) r.mat = (Material)mat.Copy(); return r; }
 	}
 
@@ -31,8 +30,7 @@ namespace UnityEngine
 		public Font font;
 	}
 
-	public class Light : Behaviour { public float intensity = 1; public Color color = Color.white; }
-	public class AudioListener : Behaviour { public static float volume = 1; }
+	public class AudioListener : Behaviour { }
 
 	public class ParticleEmitter : Component
 	{
@@ -43,8 +41,6 @@ namespace UnityEngine
 	{
 		public float fieldOfView = 60, depth, aspect = 16 / 9f;
 		public int cullingMask = -1;
-		public Color backgroundColor;
-		public static Camera main { get { GameObject g = GameObject.FindWithTag("MainCamera"); return g != null ? g.camera : null; } }
 		// A perspective projection onto the screen, pixels from the bottom left, z the distance.
 		public Vector3 WorldToScreenPoint(Vector3 p)
 		{
@@ -78,7 +74,6 @@ namespace UnityEngine
 			return true;
 		}
 		public byte[] EncodeToPNG() { return png ?? (png = BlankPng(width, height)); }
-		public void Apply() { }
 
 		// A blank (black) greyscale PNG of the given size.
 		static byte[] BlankPng(int w, int h)
@@ -112,14 +107,13 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1, pitch = 1, time;
-		public bool loop, playOnAwake = true, mute;
+		public float volume = 1, time;
+		public bool loop;
 		bool playing;
 		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = true; time = 0; }
 		public void Stop() { playing = false; }
 		public void Pause() { playing = false; }
-		public void PlayOneShot(AudioClip c) { }
 		internal override void Tick(float dt)
 		{
 			if (!playing) return;
@@ -149,7 +143,6 @@ namespace UnityEngine
 		List<AnimationState> states = new List<AnimationState>();
 		AnimationClip defaultClip;
 		public WrapMode wrapMode;
-		public bool playAutomatically = true;
 		public AnimationClip clip { get { return defaultClip ?? (defaultClip = this["Take 001"].clip); } set { defaultClip = value; } }
 
 		public AnimationState this[string name]
@@ -175,11 +168,9 @@ namespace UnityEngine
 			s.enabled = true; s.time = 0;
 			return true;
 		}
-		public void CrossFade(string name) { Play(name); }
 		public void CrossFade(string name, float fade) { Play(name); }
 		public void Stop() { foreach (AnimationState s in states) { s.enabled = false; s.time = 0; } }
 		public void Stop(string name) { AnimationState s = this[name]; s.enabled = false; s.time = 0; }
-		public void Sample() { }
 		internal override object Copy()
 		{
 			var a = (Animation)base.Copy();

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
-		internal class Routine { public MonoBehaviour owner; public Stack<IEnumerator> stack = new Stack<IEnumerator>(); public object wait; public bool done; public string method; }
+		internal class Routine { public MonoBehaviour owner; public Stack<IEnumerator> stack = new Stack<IEnumerator>(); public object wait; public bool done; }
 		internal class Invocation { public string method; public float at, repeat; }
 
 		internal static List<GameObject> objects = new List<GameObject>();
@@ -211,7 +211,6 @@ namespace UnityEngine
 	{
 		public static float time, deltaTime, realtimeSinceStartup, timeScale = 1, fixedDeltaTime = 0.02f;
 		public static int frameCount;
-		public static float smoothDeltaTime { get { return deltaTime; } }
 	}
 
 	public class YieldInstruction { }

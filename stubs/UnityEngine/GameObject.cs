@@ -9,12 +9,11 @@ namespace UnityEngine
 		internal List<Component> components = new List<Component>();
 		internal bool activeSelf = true, inScene, lenient;
 		public int layer;
-		public string tag = "Untagged";
 		public Transform transform { get; private set; }
 		public GameObject gameObject { get { return this; } }
 
 		// The built-in parts that a placeholder or prefab instance has whenever the code asks for them.
-		static readonly HashSet<Type> builtins = new HashSet<Type> { typeof(Renderer), typeof(Animation), typeof(AudioSource), typeof(Camera), typeof(TextMesh), typeof(ParticleEmitter), typeof(Light) };
+		static readonly HashSet<Type> builtins = new HashSet<Type> { typeof(Renderer), typeof(Animation), typeof(AudioSource), typeof(Camera), typeof(TextMesh), typeof(ParticleEmitter) };
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
@@ -48,8 +47,6 @@ namespace UnityEngine
 			get { return activeSelf; }
 			set { activeSelf = value; if (value && inScene) Wake(); }
 		}
-		public bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-		public void SetActive(bool value) { active = value; }
 		public void SetActiveRecursively(bool value) { foreach (GameObject g in Hierarchy()) g.active = value; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -69,12 +66,6 @@ namespace UnityEngine
 			foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
 			return lenient && builtins.Contains(type) ? AddComponent(type) : null;
 		}
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components) if (c.GetType().Name == type && !c.destroyed) return c;
-			return null;
-		}
-		public T GetComponentInChildren<T>() where T : Component { T[] all = GetComponentsInChildren<T>(); return all.Length > 0 ? all[0] : null; }
 		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
 		{
@@ -84,7 +75,6 @@ namespace UnityEngine
 					foreach (Component c in g.components) if (c is T && !c.destroyed) found.Add((T)c);
 			return found.ToArray();
 		}
-		public Component[] GetComponentsInChildren(Type type) { return Array.FindAll(GetComponentsInChildren<Component>(), c => type.IsInstanceOfType(c)); }
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
@@ -93,7 +83,6 @@ namespace UnityEngine
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 
 		// By name among the active objects of the scene, or by a path from a root object.
 		public static GameObject Find(string name)
@@ -108,8 +97,5 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return Engine.objects.Find(g => g.activeSelf && g.tag == tag); }
-
-		public void SendMessage(string method) { foreach (Component c in components.ToArray()) if (c is MonoBehaviour) ((MonoBehaviour)c).Call(method); }
 	}
 }

@@ -8,16 +8,10 @@ namespace UnityEngine
 {
 	public static class Application
 	{
-		public static bool isPlaying = true;
-		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static string persistentDataPath { get { Directory.CreateDirectory(Engine.DataPath); return Engine.DataPath; } }
-		public static string dataPath { get { return persistentDataPath; } }
-		public static int loadedLevel;
 		public static void Quit() { Engine.QuitRequested = true; }
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 	}
-
-	public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, Android }
 
 	public static class Debug
 	{
@@ -56,9 +50,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int v) { Set(key, v.ToString(CultureInfo.InvariantCulture)); }
 		public static void SetFloat(string key, float v) { Set(key, v.ToString("R", CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string v) { Set(key, v); }
-		public static bool HasKey(string key) { return Get(key) != null; }
-		public static void DeleteKey(string key) { Values().Remove(key); Save(); }
-		public static void DeleteAll() { Values().Clear(); Save(); }
 		public static void Save()
 		{
 			var lines = new List<string>();

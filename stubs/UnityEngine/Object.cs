@@ -37,7 +37,7 @@ namespace UnityEngine
 		static GameObject Clone(GameObject go, Transform parent, Dictionary<Object, Object> map)
 		{
 			var c = new GameObject(go.name, false);
-			c.lenient = go.lenient; c.layer = go.layer; c.tag = go.tag; c.activeSelf = go.activeSelf;
+			c.lenient = go.lenient; c.layer = go.layer; c.activeSelf = go.activeSelf;
 			map[go] = c;
 			Transform t = go.transform, ct = c.transform;
 			ct.SetLocal(t.localPosition, t.localRotation, t.localScale);
@@ -79,7 +79,6 @@ namespace UnityEngine
 		public static void Destroy(Object o, float t) { if (o) Engine.Destroy(o, t); }
 		public static void DestroyObject(Object o) { Destroy(o, 0); }
 		public static void DestroyObject(Object o, float t) { Destroy(o, t); }
-		public static void DestroyImmediate(Object o) { if (o) Engine.DestroyNow(o); }
 		public static void DontDestroyOnLoad(Object o) { }
 	}
 }

@@ -9,20 +9,15 @@ namespace UnityEngine
 	{
 		Vector3 v;
 		internal bool sleeping;
-		public Vector3 angularVelocity;
 		public bool useGravity = true, isKinematic, detectCollisions = true;
 		public float mass = 1, drag, angularDrag = 0.05f;
 		public Vector3 velocity { get { return v; } set { v = value; sleeping = false; } }
 		public void Sleep() { sleeping = true; v = Vector3.zero; }
-		public void WakeUp() { sleeping = false; }
-		public bool IsSleeping() { return sleeping; }
-		public void AddForce(Vector3 f) { velocity = v + f / mass; }
 	}
 
 	public class Collider : Component
 	{
 		public bool isTrigger, enabled = true;
-		public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
 	}
 	public class SphereCollider : Collider { public float radius = 0.5f; public Vector3 center; }
 	public class BoxCollider : Collider { public Vector3 size = Vector3.one, center; }
@@ -30,10 +25,8 @@ namespace UnityEngine
 	public class Collision
 	{
 		public Collider collider;
-		public Vector3 relativeVelocity;
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public static class Physics
@@ -102,8 +95,8 @@ namespace UnityEngine
 				if (into < 0) body.velocity = v - (1 + Bounce) * into * n;
 				body.transform.position = closest + n * r;
 				if (!entering) continue;
-				Send(other.gameObject, "OnCollisionEnter", new Collision { collider = ball, relativeVelocity = v });
-				Send(ball.gameObject, "OnCollisionEnter", new Collision { collider = other, relativeVelocity = v });
+				Send(other.gameObject, "OnCollisionEnter", new Collision { collider = ball });
+				Send(ball.gameObject, "OnCollisionEnter", new Collision { collider = other });
 			}
 		}
 

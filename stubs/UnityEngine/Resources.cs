@@ -38,7 +38,6 @@ namespace UnityEngine
 			return loaded[path] = o;
 		}
 		public static void UnloadUnusedAssets() { }
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
 		static void Read()
 		{
