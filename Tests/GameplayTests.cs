@@ -55,12 +55,19 @@ public class GameplayTests
 			Assert.Contains("throw_resule texture PERFECT", game.Screen());
 			game.Run(1.5f);
 			Assert.Equal(1, Score(game, 1));
+			Assert.DoesNotContain("throw_resule", game.Screen()); // closed after a second
 			Throw(game, 1, 1, "Throw:-0.2");
 			Assert.Contains("throw_resule texture TOO LATE", game.Screen());
 			game.Run(1.5f);
 			Assert.Equal(1, Score(game, 1));
-			Throw(game, 1, 23, "Throw:0");
+			// The timer's digits as its time passes 100 s.
+			game.Call("UIProcess.SetTime", 99.99f); game.Call("UIProcess.SetTime", 100f);
+			Throw(game, 1, 4, "Throw:0");
+			Throw(game, 1, 1, "Throw:0.06");
+			Throw(game, 1, 18, "Throw:0");
 			Assert.Equal("25", game.Is("MainProcess.BallCount"));
+			// Each milestone of throw ratings counts once, on the throw that reaches it.
+			Assert.Equal("1 1", game.Call("UnityEngine.PlayerPrefs.GetInt", "AchievementVar Great Count 1") + " " + game.Call("UnityEngine.PlayerPrefs.GetInt", "AchievementVar Perfect count 5"));
 			WaitFor(game, "EndWait", 10);
 			Assert.Equal("Win", Action(game, 1));
 			// 19 normal balls and 5 money balls of 2: 29.
@@ -168,11 +175,16 @@ public class GameplayTests
 			game.Key("F10"); game.Click("PK");
 			WaitFor(game, "Playing");
 			Assert.Equal("GamingPK", game.Is("UIProcess.MenuType"));
+			game.Call("UIProcess.SetTime", 99.99f); game.Call("UIProcess.SetTime", 100f);
+			// The copy that refills a taken ball's slot shows half a second after the take.
+			Func<bool> refillShown = () => (bool)Game.Of(Game.Of(((Array)Game.Of(((Array)game.Get("MainProcess.BallSockets")).GetValue(5), "Balls")).GetValue(0), "gameObject"), "active");
 			for (int i = 0; i < 3; i++)
 			{
 				game.Send("1 Ready", 0.1f); game.Send("2 Ready", 0.1f);
+				Assert.True(i > 0 || !refillShown(), "refill at once");
 				game.Send("1 Throw:0", 0.1f); game.Send("2 Throw:0.2", 1.5f);
 			}
+			Assert.True(refillShown(), "refill");
 			// Every PK ball is a money ball; player 1's item plays on player 2's goal.
 			Assert.Equal("6 0", Score(game, 1) + " " + Score(game, 2));
 			Assert.True((bool)Game.Of(Game.Of(Game.Of(Player(game, 2), "BasketballGoal"), "animation"), "IsPlaying", "Item01"), "item");

@@ -109,13 +109,17 @@ public class MenuTests
 				return Game.Of(go, "AddComponent", game.Type(name));
 			};
 			Func<object, string, float> at = (c, path) => { object v = Game.Of(c, "transform"); foreach (string m in path.Split('.')) v = Game.Of(v, m); return (float)v; };
-			object rotate = add("Rotate"), sample = add("MoveSample"), anim = add("PlayerAnimation"), sound = add("ItemSound"), tool = add("PribeLorTool");
+			object rotate = add("Rotate"), sample = add("MoveSample"), anim = add("PlayerAnimation"), sound = add("ItemSound"), tool = add("PribeLorTool"), tool2 = add("PribeLorTool");
 			add("SampleInfo"); add("AchivementTestBug");
 			Type key = game.Type("UnityEngine.Keyframe");
 			Array keys = Array.CreateInstance(key, 2);
 			keys.SetValue(Activator.CreateInstance(key, 0f, 0f), 0); keys.SetValue(Activator.CreateInstance(key, 1f, 1f), 1);
 			Game.SetField(tool, "mCurve", Activator.CreateInstance(game.Type("UnityEngine.AnimationCurve"), new object[] { keys }));
 			Game.SetField(tool, "mMoveScaleY", true);
+			// From 2 to 6 in half a second, only once played.
+			Game.SetField(tool2, "mCurve", Game.Of(tool, "mCurve"));
+			Game.SetField(tool2, "mMoveScaleY", true);
+			Game.SetField(tool2, "mStartValue", 2f); Game.SetField(tool2, "mTargetValue", 6f); Game.SetField(tool2, "mPlayTime", 0.5f); Game.SetField(tool2, "mAutoPlay", false);
 			Game.SetField(sound, "SoundClip", game.Call("UnityEngine.Resources.Load", "Audio/voc_menu_move"));
 			game.Set("ItemSound.IsEnabled", true);
 			object sky = Game.Component(game.Call("UnityEngine.Resources.Load", "PrefabScene/MainProcess"), game.Type("SkyboxControl"));
@@ -125,7 +129,12 @@ public class MenuTests
 			game.Run(0.55f);
 			Assert.InRange(at(tool, "localScale.y"), 0.4f, 0.6f); // the curve half way
 			Assert.InRange(at(rotate, "localEulerAngles.y"), 44, 46);   // 45 degrees at once, then every second
-			game.Run(0.65f);
+			Assert.Equal(1f, at(tool2, "localScale.y"));
+			Game.Of(tool, "Stop"); Game.Of(tool2, "Play");
+			game.Run(0.25f);
+			Assert.InRange(at(tool2, "localScale.y"), 3.5f, 4.5f);
+			game.Run(0.4f);
+			Assert.InRange(at(tool, "localScale.y"), 0.4f, 0.6f); // stopped
 			Assert.InRange(at(sample, "position.x"), 1.9f, 2.1f);  // iTween: 2 to the right ...
 			Assert.InRange(at(rotate, "localEulerAngles.y"), 89, 91);
 			game.Run(1f);

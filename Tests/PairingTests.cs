@@ -28,6 +28,15 @@ public class PairingTests
 			game.Platform.Command("disconnect 1");
 			Assert.True(game.Within(() => QrShown(game) != null, 3), "shown again");
 			Assert.Equal("None", "" + Game.Of(Dev(game, 1), "Status"));
+			// Closing the screen brings back the time scale from before it.
+			game.Platform.Command("connect 1");
+			Assert.True(game.Within(() => game.Is("DeviceProcess.IsEnabled") == "False", 3), "closed again");
+			game.Set("UnityEngine.Time.timeScale", 0.5f);
+			game.Platform.Command("disconnect 1");
+			Assert.True(game.Within(() => QrShown(game) != null, 3), "shown in a slowed game");
+			game.Platform.Command("connect 1");
+			Assert.True(game.Within(() => game.Is("DeviceProcess.IsEnabled") == "False", 3), "closed in a slowed game");
+			Assert.Equal(0.5f, game.Get("UnityEngine.Time.timeScale"));
 			Assert.Empty(game.Errors());
 		}
 	}

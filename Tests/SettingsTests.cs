@@ -30,10 +30,10 @@ public class SettingsTests
 			Assert.Equal("MainMenu", game.Is("UIProcess.MenuType"));
 			Assert.Equal("0.6 0.4 0 1", Levels(game));
 			Open(game);
-			game.Send("1 Right", 0.1f); game.Send("1 Down", 0.1f); game.Send("1 Right", 0.1f);
-			Assert.Equal("0.7 0.5 0 1", Levels(game));
+			game.Send("1 Right", 0.1f); game.Send("1 Down", 0.1f); game.Send("1 Right", 0.1f); game.Send("1 Down", 0.1f); game.Send("1 Right", 0.1f);
+			Assert.Equal("0.7 0.5 1 1 1280x720", Levels(game) + " " + game.Get("UnityEngine.Screen.width") + "x" + game.Get("UnityEngine.Screen.height"));
 			game.Send("1 Back");                                         // Cancel
-			Assert.Equal("0.6 0.4 0 1 MainMenu", Levels(game) + " " + game.Is("UIProcess.MenuType"));
+			Assert.Equal("0.6 0.4 0 1 MainMenu 800x480", Levels(game) + " " + game.Is("UIProcess.MenuType") + " " + game.Get("UnityEngine.Screen.width") + "x" + game.Get("UnityEngine.Screen.height"));
 			Open(game);
 			for (int i = 0; i < 4; i++) game.Send("1 Down", 0.1f);
 			game.Send("1 Right", 0.1f); game.Send("1 Enter");           // Default

@@ -15,6 +15,16 @@ public class TrainingTests
 			game.Send("1 Enter");            // the hand (right, the default)
 			Assert.True(game.Until(() => game.Is("MainProcess.TrainingStep") == "Conform", 30), "teacher speaks");
 			Assert.Contains("label   \"大家好", game.Screen());
+			object main = game.Get("MainProcess.Me"), teacher = Game.Of(main, "Teacher"), clips = Game.Of(teacher, "animation");
+			// The teacher's jump plays its clip, then goes on to Idle.
+			Game.Of(teacher, "setAction", "Jump");
+			game.Run(0.5f);
+			Assert.True((bool)Game.Of(clips, "IsPlaying", "Jump"), "jump");
+			game.Run(1);
+			Assert.True((bool)Game.Of(clips, "IsPlaying", "Idle"), "idle");
+			// Rows that switch the teacher's detect light go on to the next row.
+			ArrayList rows = (ArrayList)Game.Of(main, "TrainingCmds");
+			rows.InsertRange(rows.Count - 1, new[] { "DETECTSHOW", "DETECTHIDE" });
 			int wrongPos = 0;
 			for (int i = 0; i < 400 && game.Is("MainProcess.GameStep") != "ShowGift"; i++)
 			{
@@ -37,6 +47,20 @@ public class TrainingTests
 			game.Send("1 Enter");
 			Assert.Equal("ChooseMode", game.Is("UIProcess.MenuType")); // E04 is owned
 			Assert.Empty(game.Errors());
+		}
+	}
+
+	[Fact]
+	public void HidingTheTeachersTextStopsItsVoice()
+	{
+		using (var game = new Game().ToMainMenu())
+		{
+			game.Key("F10"); game.Click("Training Mode");
+			object loop = Enum.Parse(game.Type("SoundType"), "LoopSound");
+			Assert.True(game.Until(() => (bool)game.Call("SoundProcess.IsSoundPlaying", loop), 30), "the voice while it types");
+			game.Call("GUITextProcess.Hide");
+			game.Run(0.2f);
+			Assert.False((bool)game.Call("SoundProcess.IsSoundPlaying", loop));
 		}
 	}
 

@@ -87,7 +87,7 @@ public class BallData : MonoBehaviour {
         {
             SoundProcess.SoundPlay(Snd, "voc_miss_big");
         }
-        else if (Status == BallStatus.ThrowUp)
+        else if (Status == BallStatus.ThrowDown)
         {
             SoundProcess.SoundPlay(Snd, "voc_miss_small");
         }

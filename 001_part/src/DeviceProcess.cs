@@ -17,6 +17,7 @@ public class DeviceProcess : MonoBehaviour
 	private static float OldTimeScale;
 	private static bool IsCheckDeviceConnect1;
 	private static bool IsCheckDeviceConnect2;
+	private static bool IsWaitSetProcessType;
 
 	/// <summary>
 	/// Loads the prefab only if the scene holds no object named DeviceProcess.
@@ -100,7 +101,9 @@ public class DeviceProcess : MonoBehaviour
 					SetProcessType (EnumDeviceProcessType.Double);
 				}
 			}  else {
-				if (GameFifo.Devices [1].Status != enumDeviceStatus.Connect) {
+				// One wait at a time, so the time scale saved on entry is the one from before the screen.
+				if (GameFifo.Devices [1].Status != enumDeviceStatus.Connect && !IsWaitSetProcessType) {
+					IsWaitSetProcessType = true;
 					StartCoroutine (WaitSetProcessType (EnumDeviceProcessType.Single));
 				}
 			}
@@ -119,6 +122,7 @@ public class DeviceProcess : MonoBehaviour
 	public static IEnumerator WaitSetProcessType (EnumDeviceProcessType iType)
 	{
 		yield return new WaitForSeconds (1.0f);
+		IsWaitSetProcessType = false;
 		SetProcessType (iType);
 	}
 

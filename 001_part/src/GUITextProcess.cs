@@ -165,6 +165,8 @@ public class GUITextProcess : MonoBehaviour {
 	
 	public static void Hide(){
 		IsShow =false;
+		// OnGUI no longer runs for hidden text, so the typing voice is stopped here.
+		SoundProcess.SoundStop (SoundType.LoopSound);
 	}
 	
 	public void DoShowText(string sText){

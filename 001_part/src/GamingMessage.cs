@@ -139,41 +139,41 @@ public class GamingMessage : MonoBehaviour {
 		
 		if(id == 5){
 			PerfectCount++;
-		}
-		if(PerfectCount == 5){
-			AchievementManager.AddVarCount("Perfect count 5", 1);
-		}
-		if(PerfectCount == 10){
-			AchievementManager.AddVarCount("Perfect count 10", 1);
-		}
-		if(PerfectCount == 15){
-			AchievementManager.AddVarCount("Perfect count 15", 1);
-		}
-		if(PerfectCount == 20){
-			AchievementManager.AddVarCount("Perfect count 20", 1);
-		}
-		if(PerfectCount == 25){
-			AchievementManager.AddVarCount("Perfect count 25", 1);
+			if(PerfectCount == 5){
+				AchievementManager.AddVarCount("Perfect count 5", 1);
+			}
+			if(PerfectCount == 10){
+				AchievementManager.AddVarCount("Perfect count 10", 1);
+			}
+			if(PerfectCount == 15){
+				AchievementManager.AddVarCount("Perfect count 15", 1);
+			}
+			if(PerfectCount == 20){
+				AchievementManager.AddVarCount("Perfect count 20", 1);
+			}
+			if(PerfectCount == 25){
+				AchievementManager.AddVarCount("Perfect count 25", 1);
+			}
 		}
 		
 		
 		if(id == 6){
 			GreatCount++;
-		}
-		if(GreatCount == 1){
-			AchievementManager.AddVarCount("Great Count 1", 1);
-		}
-		if(GreatCount == 2){
-			AchievementManager.AddVarCount("Great Count 2", 1);
-		}
-		if(GreatCount == 3){
-			AchievementManager.AddVarCount("Great Count 3", 1);
-		}
-		if(GreatCount == 4){
-			AchievementManager.AddVarCount("Great Count 4", 1);
-		}
-		if(GreatCount == 5){
-			AchievementManager.AddVarCount("Great Count 5", 1);
+			if(GreatCount == 1){
+				AchievementManager.AddVarCount("Great Count 1", 1);
+			}
+			if(GreatCount == 2){
+				AchievementManager.AddVarCount("Great Count 2", 1);
+			}
+			if(GreatCount == 3){
+				AchievementManager.AddVarCount("Great Count 3", 1);
+			}
+			if(GreatCount == 4){
+				AchievementManager.AddVarCount("Great Count 4", 1);
+			}
+			if(GreatCount == 5){
+				AchievementManager.AddVarCount("Great Count 5", 1);
+			}
 		}
 		
 		

@@ -52,8 +52,8 @@ public class ItemSound : MonoBehaviour
 			}else if(Time.time > NextTime){
 				//play
 				anim .speed = Random.value*RandomSpeed*2 - RandomSpeed + 1;
-				// Example: PlayTime 1 at speed 1.25 gives a trigger at 0.8.
-				SoundPlayTime = PlayTime / anim.speed;
+				// anim.time is clip time, which the speed already scales.
+				SoundPlayTime = PlayTime;
 				NextTime = 0;
 				IsPlayed = false;
 				animation.Play();

@@ -18,13 +18,12 @@ public class LogoProcess : MonoBehaviour {
 
     private float ThrowTime;
 
-    /// <summary>
-    /// OnGUI can run more than once per frame, and each call adds Time.deltaTime, so the timing
-    /// depends on how often OnGUI is called.
-    /// </summary>
-    private void OnGUI() {
-
+    // Counted once a frame here, since OnGUI can run more than once per frame.
+    void Update() {
         ThrowTime += Time.deltaTime;
+    }
+
+    private void OnGUI() {
 
         // Nothing is drawn and no sound plays during the first 0.5 s.
         if (ThrowTime < 0.5f) return;

@@ -126,7 +126,8 @@ public class MAchivementUIManager : MonoBehaviour
 	
 	public void CleanInfoJob ()
 	{
-		// Removes the visible popup and drops every queued one.
+		// Removes the visible popup and drops every queued one, with the popup's pending cleanup.
+		CancelInvoke ("CleanOneInfoJob");
 		mShowInfo = false;
 		if (mInfoUI != null) {
 			GameObject.Destroy (mInfoUI);		

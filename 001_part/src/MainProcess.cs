@@ -1110,13 +1110,13 @@ public class MainProcess : MonoBehaviour
 				}
 				else if(Cmds[0] == "DETECTSHOW")
 				{
-					// This sets no next step, so RunCmd repeats this command every frame until
-					// something else changes TrainingStep.
 					Teacher.DetectLight.SetActiveRecursively(true);
+					TrainingStep = enumTrainingStep.GetCmd;
 				}
 				else if(Cmds[0] == "DETECTHIDE")
 				{
 					Teacher.DetectLight.SetActiveRecursively(false);
+					TrainingStep = enumTrainingStep.GetCmd;
 				}
 				else if(Cmds[0] == "WAIT")
 				{

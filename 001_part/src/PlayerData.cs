@@ -110,9 +110,15 @@ public class PlayerData
         // All clothing variants share the animation clips of the "00" prefab of their sex, so they
         // are copied over and the copy is destroyed.
         GameObject animPlayer = (GameObject)MonoBehaviour.Instantiate(Resources.Load(PrefabPath + (SexType == 1 ? "Female" : "Male") + "00"));
+        // Removing while enumerating would skip every other state, so the clips are collected first.
+        System.Collections.ArrayList clips = new System.Collections.ArrayList();
         foreach (AnimationState state in Player.animation)
         {
-            Player.animation.RemoveClip(state.clip);
+            clips.Add(state.clip);
+        }
+        foreach (AnimationClip clip in clips)
+        {
+            Player.animation.RemoveClip(clip);
         }
         foreach (AnimationState state in animPlayer.animation)
         {

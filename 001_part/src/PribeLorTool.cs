@@ -118,15 +118,16 @@ public class PribeLorTool : MonoBehaviour
 		// last key time, so Loop or PingPong keep animating.
 		mCurve.postWrapMode = mWrapMode;
 		mCurve.preWrapMode = mWrapMode;
-		// The component only animates when the curve's last key time fits inside mPlayTime; e.g.
-		// last key 1.5 with mPlayTime 1 leaves mCanRun at 0 and Update does nothing.
-		if(mLastTime <= mPlayTime)
+		// The curve is evaluated in normalised time, so the component only animates when the
+		// curve's last key time is at most 1; e.g. last key 1.5 leaves mCanRun at 0 and Update
+		// does nothing.
+		if(mLastTime <= 1)
 		{
 			mCanRun = 1;
 		}else{
 			mCanRun = 0;
 		}
-		mRun = true;
+		mRun = mAutoPlay;
 	}
 	/// <summary>
 	/// 每次画面更新
@@ -144,15 +145,14 @@ public class PribeLorTool : MonoBehaviour
 		}else{
 			mChangeValue = mCurve.Evaluate(1-mRunningTime);
 		}		
-		// Scales by the range only; mStartValue is never added, so a curve value of 0.5 with start
-		// 2 and target 6 gives 2, not 4.
-		mChangeValue *= (mTargetValue-mStartValue);
-		// Time keeps advancing even while stopped, so Play resumes at the current point of the
-		// curve rather than where Stop left it.
-		mRunTime+= Time.deltaTime;
-		// With mAutoPlay true, Stop has no visible effect because this condition still passes.
-		if(mAutoPlay || mRun)
+		// A curve value of 0.5 with start 2 and target 6 gives 4.
+		mChangeValue = mStartValue + mChangeValue * (mTargetValue-mStartValue);
+		// Time stands still while stopped, so Play resumes where Stop left the curve.
+		if(mRun)
+		{
+			mRunTime+= Time.deltaTime;
 			UpdateTransform();
+		}
 	}
 	/// <summary>
 	/// 变化值设定给预定的Transform

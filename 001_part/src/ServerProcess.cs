@@ -199,7 +199,7 @@ public class ServerProcess : MonoBehaviour
 				string[] Keys = sOwnItem.Split(","[0]);
 				for(int i=0; i<Keys.Length; i++)
 				{
-					if(Keys[i] != string.Empty)
+					if(Keys[i] != string.Empty && ShopProcess.GetItem(Keys[i]) != null)
 					{
 						ShopProcess.GetItem(Keys[i]).CanUsed = true;
 					}
@@ -429,7 +429,6 @@ public class ServerProcess : MonoBehaviour
 			
 			// 上傳資訊
 			WWW hs_post = new WWW(sUrl);
-			yield return hs_post;
 			
 			float fTimeOut = Time.realtimeSinceStartup + ServerConnectionTimeOut;
 			while(!hs_post.isDone && (hs_post.error == null) && (Time.realtimeSinceStartup < fTimeOut))

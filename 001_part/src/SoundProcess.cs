@@ -165,8 +165,9 @@ public class SoundProcess : MonoBehaviour {
 	
 	// Sound Play with Volume settings
 	public static void SoundPlay(SoundType SType, string SoundName, float Vol) {
-		SetSoundVolume(SType, Vol);
+		// After the play, which resets the volume to the global level.
 		SoundPlay(SType, SoundName);
+		SetSoundVolume(SType, Vol);
 	}
 	
 	// Set Sound Volume

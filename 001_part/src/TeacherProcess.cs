@@ -137,10 +137,17 @@ public class TeacherProcess : MonoBehaviour {
 		AnimState.speed = NowAction.PlaySpeed;
 		animation.CrossFade(sAnimName, 0.2f);	
 		
-		// Queues the follow-up state, e.g. Jump then Idle, whose CrossFade is the last one issued
-		// and so wins.
+		// Queues the follow-up state, e.g. Jump then Idle, for when the action's clip has played.
 		if(NowAction.NextAction != string.Empty) {
-			setStateAction(NowAction.NextAction);
+			StartCoroutine(NextStateAction(sAnimName, NowAction.NextAction));
+		}
+	}
+	
+	IEnumerator NextStateAction(string sAnimName, string sNextName) {
+		yield return new WaitForSeconds(animation[sAnimName].length / animation[sAnimName].speed);
+		// Not when another action has taken over meanwhile.
+		if(animation.IsPlaying(sAnimName)) {
+			setStateAction(sNextName);
 		}
 	}
 	

@@ -694,7 +694,7 @@ public class UIProcess_Base :  MonoBehaviour
     protected void MoveButton(int cur)
     {
         // Any cursor move also closes the achievement info popup.
-        MAchivementUIManager.Instance().CleanInfoJob();
+        if (MAchivementUIManager.Instance() != null) MAchivementUIManager.Instance().CleanInfoJob();
 
         SoundProcess.SoundPlay(SoundType.Sound1, "voc_menu_move");
         if (Buttons[ButtonIndex] != null) Buttons[ButtonIndex].SetSelected(false);

@@ -87,7 +87,7 @@ public class UIProcess_Gaming : UIProcess_Base
 			// and the leading one is dropped.
 			int pos = nowStr.Length - 4 + i;
 			// Only changed digits get a new texture, to limit texture swaps per frame.
-			if(OldTime.Substring(pos, 1) != nowStr.Substring(pos, 1))
+			if(OldTime.Substring(OldTime.Length - 4 + i, 1) != nowStr.Substring(pos, 1))
 			{
 				SetNumberTexture(TimeObjects[i], nowStr.Substring(pos, 1));
 			}

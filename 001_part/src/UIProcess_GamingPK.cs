@@ -85,7 +85,7 @@ public class UIProcess_GamingPK : UIProcess_Base
         for (int i = 0; i < 4; i++)
         {
             int pos = nowStr.Length - 4 + i;
-            if (OldTime.Substring(pos, 1) != nowStr.Substring(pos, 1))
+            if (OldTime.Substring(OldTime.Length - 4 + i, 1) != nowStr.Substring(pos, 1))
             {
                 SetNumberTexture(TimeObjects[i], nowStr.Substring(pos, 1));
             }

@@ -53,7 +53,7 @@ public class UIProcess_MainMenu : UIProcess_Base
 				UIProcess.ChangeMenu(UIMenuType.ChooseMode);
 			} else {
 				//挑戰模式不相關的設定
-					MainProcess.GameMode = 5;	// 5 為挑戰模式
+					MainProcess.GameMode = 5;	// 5 為教學模式
 					UIProcess.ChangeMenu(UIMenuType.ChooseHand);
 
 			}

@@ -292,7 +292,7 @@ public class UIProcess_Setting : UIProcess_Base {
 
     /// <summary>
     /// Reapplies the snapshot from Show through the Show methods so the volumes and slider
-    /// positions follow the restored values.
+    /// positions follow the restored values, and applies its resolution and quality.
     /// </summary>
     public void DoCancel() {
         SoundProcess.MusicLevel = OldMusicLevel;
@@ -304,6 +304,9 @@ public class UIProcess_Setting : UIProcess_Base {
         ShowSoundLevel(SoundProcess.SoundLevel);
         ShowQualityLevel(GlobalSetting.QualityLevel);
         ShowResolutionLevel(GlobalSetting.ResolutionLevel);
+        // The sliders applied their levels at once, so the restored ones are applied again.
+        GlobalSetting.SetQualitySetting();
+        GlobalSetting.SetResolutionLevel();
     }
     /// <summary>
     /// HelpLevel is reset here although no slider shows it.

@@ -118,7 +118,8 @@ namespace UnityEngine
 		{
 			if (!playing) return;
 			time += dt;
-			if (clip == null || time >= clip.length) { if (loop && clip != null && clip.length > 0) time %= clip.length; else playing = false; }
+			// A looping source plays until stopped, even a blank clip.
+			if (clip == null || time >= clip.length) { if (loop && clip != null) time = clip.length > 0 ? time % clip.length : 0; else playing = false; }
 		}
 	}
 

@@ -60,6 +60,7 @@ namespace UnityEngine
 		public void StopAllCoroutines() { routines.ForEach(r => r.done = true); }
 		public void Invoke(string method, float time) { invokes.Add(new Engine.Invocation { method = method, at = Time.time + time, repeat = -1 }); }
 		public void InvokeRepeating(string method, float time, float repeat) { invokes.Add(new Engine.Invocation { method = method, at = Time.time + time, repeat = repeat }); }
+		public void CancelInvoke(string method) { invokes.RemoveAll(i => i.method == method); }
 	}
 
 	public class Transform : Component, IEnumerable
