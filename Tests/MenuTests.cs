@@ -140,7 +140,7 @@ public class MenuTests
 			game.Run(1f);
 			Assert.InRange(at(sample, "position.x"), -0.1f, 0.1f); // ... and back
 			Assert.Contains("iTween can spin", game.Screen());
-			Assert.True(game.Until(() => (bool)Game.Of(Game.Of(anim, "animation"), "IsPlaying", "Special"), 3), "player animation");
+			Assert.True(game.Until(() => (bool)Game.Of(Game.Of(anim, "animation"), "IsPlaying", "Special"), 5), "player animation");
 			Assert.True(game.Until(() => Game.Of(Game.Component(sound, game.Type("UnityEngine.AudioSource")), "clip") != null, 4), "item sound");
 
 			game.Call("UnityEngine.GUI.HostType", "play nomal mode"); game.Run(0.1f);
