@@ -48,8 +48,7 @@ public class BallData : MonoBehaviour {
         {
             return null;
         }
-        ParticleEmitter Emittr = Part.gameObject.GetComponent<ParticleEmitter>();
-        return Emittr;
+        return Part.gameObject.GetComponent<ParticleEmitter>();
     }
 
     /// <summary>

@@ -1,5 +1,3 @@
-using T = System.Int32;
-using TArray = System.Object;
 using UnityEngine;
 using System.Collections;
 
@@ -106,8 +104,8 @@ public class BallSocket : MonoBehaviour
 		var ball = Balls [Index];
 		// In bonus modes a hidden copy takes the taken ball's slot at the refill position, so the
 		// socket never runs out.
-		var IsMoneyBall = MainProcess.GameMode == 4 || MainProcess.GameMode == 5;
-		if (IsMoneyBall) {
+		var IsAddMoneyBall = MainProcess.GameMode == 4 || MainProcess.GameMode == 5;
+		if (IsAddMoneyBall) {
 			var newball = (GameObject)Instantiate (ball.gameObject);
 			newball.name = ball.gameObject.name;
 			newball.transform.position = NewPostion;

@@ -1,5 +1,3 @@
-using T = System.Int32;
-using TArray = System.Object;
 using UnityEngine;
 using System;
 using System.Collections;

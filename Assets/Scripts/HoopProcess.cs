@@ -26,9 +26,9 @@ public class HoopProcess : MonoBehaviour {
         
         // The object named Basketball is assumed to carry BallData.
         BallData bData = other.gameObject.GetComponent<BallData>();
-		SoundType hptSound = SoundType.GoalSound1;
+		SoundType goalSound = SoundType.GoalSound1;
 		if(ID == 2){
-			hptSound = SoundType.GoalSound2;
+			goalSound = SoundType.GoalSound2;
 		}
 		
         if (TriggerType == HoopTriggerType.UP && bData.Status == BallStatus.Throw && bData.PlayerID == ID)
@@ -40,7 +40,7 @@ public class HoopProcess : MonoBehaviour {
             {
                 BasketballBox.animation.Play("eff_basket_2");
             }
-			SoundProcess.SoundPlay (hptSound,"voc_hit_miss");
+			SoundProcess.SoundPlay (goalSound,"voc_hit_miss");
         }
         else if (TriggerType == HoopTriggerType.DOWN && bData.Status == BallStatus.ThrowUp && bData.PlayerID == ID)
         {
@@ -49,7 +49,7 @@ public class HoopProcess : MonoBehaviour {
 			SoundProcess.SoundPlayWait (SoundType.PlayerSound2,0.5f,"voc_throw_in"+MainProcess.Players[ID].ScoreSoundIndex);
 			
             bData.Status = BallStatus.ThrowDown;
-			SoundProcess.SoundPlay (hptSound,"voc_normal");
+			SoundProcess.SoundPlay (goalSound,"voc_normal");
             if (BasketballBox != null)
             {
                 BasketballBox.animation.Play("eff_basket_1");
@@ -65,7 +65,7 @@ public class HoopProcess : MonoBehaviour {
             {
                 BasketballBox.animation.Play("eff_basket_2");
             }
-			SoundProcess.SoundPlay (hptSound,"voc_hit_miss");
+			SoundProcess.SoundPlay (goalSound,"voc_hit_miss");
         }
     }
 }

@@ -284,7 +284,7 @@ public class MainProcess : MonoBehaviour
 		LoadingProcess.LoadingStep += 2;
 
 		// HandType 1 changes only the height values of the first socket.
-		if(Players[NowPlayerIndex].HandType == 1)
+		if(Players[NowPlayerIndex].HandType == (int)DominantHand.Right)
 		{
 			BallSockets[0].SetPostionData(1, Players[NowPlayerIndex], new Vector3(7.9f,0,8.2f),6.6f,6.6f,6.58f,6.6f,0.8f,1.0f);			
 			BallSockets[1].SetPostionData(2, Players[NowPlayerIndex], new Vector3(5.66f,0,1.84f),6.5f,7.5f,6.5f,7.5f,1.5f,1.0f);		
@@ -312,8 +312,8 @@ public class MainProcess : MonoBehaviour
 		
 		Transform p1 = transform.Find("Player1");
 		Transform p2 = transform.Find("Player2");
-		Transform b1 = transform.Find("BasketballGoal1");
-		Transform b2 = transform.Find("BasketballGoal2");
+		Transform goal1 = transform.Find("BasketballGoal1");
+		Transform goal2 = transform.Find("BasketballGoal2");
 		
 		
 		if(p1 != null)
@@ -322,11 +322,11 @@ public class MainProcess : MonoBehaviour
 		if(p2 != null)
 			GameObject.Destroy(p2.gameObject);
 		
-		if(b1 != null)
-			GameObject.Destroy(b1.gameObject);
+		if(goal1 != null)
+			GameObject.Destroy(goal1.gameObject);
 		
-		if(b2 != null)
-			GameObject.Destroy(b2.gameObject);
+		if(goal2 != null)
+			GameObject.Destroy(goal2.gameObject);
 
 		Players[1].Player = null;
 		Players[2].Player = null;
@@ -604,14 +604,14 @@ public class MainProcess : MonoBehaviour
 				}
 				else if(GameMode == 2)
 				{
-					int tt = 15;
+					int WinScore = 15;
 					// The first player must reach 15. The second player wins by matching or
 					// beating the first player's score.
 					if(NowPlayerIndex == 2)
 					{
-						tt = Players[1].GameScore;
+						WinScore = Players[1].GameScore;
 					}
-					if(Players[NowPlayerIndex].GameScore >= tt)
+					if(Players[NowPlayerIndex].GameScore >= WinScore)
 						Players[NowPlayerIndex].Player.setAction("Win");
 					else
 						Players[NowPlayerIndex].Player.setAction("Lose");
@@ -632,8 +632,8 @@ public class MainProcess : MonoBehaviour
 				}
 				else if(GameMode == 4)
 				{
-					Players[1].Player.transform.gameObject.transform.LookAt(PKLookPosition1);
-					Players[2].Player.transform.gameObject.transform.LookAt(PKLookPosition2);
+					Players[1].Player.transform.LookAt(PKLookPosition1);
+					Players[2].Player.transform.LookAt(PKLookPosition2);
 					
 					if(Players[1].GameScore >= Players[2].GameScore)
 						Players[1].Player.setAction("Win");
@@ -1091,7 +1091,7 @@ public class MainProcess : MonoBehaviour
 				{
 					string HandName = "MotionLeftHand";
 					
-					if(Player.Player.HandType == 1)
+					if(Player.Player.HandType == (int)DominantHand.Right)
 						HandName = "MotionRightHand";
 					
 					MotionObject = (GameObject)GameObject.Instantiate(Resources.Load("PrefabScene/" + HandName)); 
@@ -1479,7 +1479,7 @@ public class MainProcess : MonoBehaviour
 	//------------------------------------Unilti--------------------------
 	void UpdateThrowBalls()
 	{
-		int i = 0;
+		int OnColliderCount = 0;
 		
 		foreach(BallData ball in ThrowBalls)
 		{
@@ -1511,7 +1511,7 @@ public class MainProcess : MonoBehaviour
 			}
 			
 			if(ball.IsOnCollider)
-				i++;
+				OnColliderCount++;
 		}
 		
 		foreach(BallData ball in ThrowDieBalls)
@@ -1532,7 +1532,7 @@ public class MainProcess : MonoBehaviour
 		
 		// When every ball still tracked is touching a collider, the last ball counts as grounded.
 		// An empty list also sets this, since 0 equals 0.
-		if(ThrowBalls.Count == i)
+		if(ThrowBalls.Count == OnColliderCount)
 			IsLastBallOnGround = true;
 		
 	}

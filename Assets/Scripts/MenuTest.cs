@@ -22,7 +22,7 @@ public class MenuTest : MonoBehaviour {
 			jj = 3;
 			GUI.Box(new Rect(mX+240+jj*60,mY+0, 150, 25), "Play Key : " + (ii == 1 ? "Q" : "P"));
 			mY += 30;
-			GUI.Box(new Rect(mX+0,mY+0, 200, 25), ii.ToString() + "P HandType : " + (MainProcess.Players[ii].HandType == 0 ? "Left" : "Right"));
+			GUI.Box(new Rect(mX+0,mY+0, 200, 25), ii.ToString() + "P HandType : " + (MainProcess.Players[ii].HandType == (int)DominantHand.Left ? "Left" : "Right"));
 			jj = 0;
 			if (GUI.Button(new Rect(mX+240+jj*60,mY+0, 50, 25), "Left")) {MainProcess.Players[ii].HandType = jj;}
 			jj = 1;

@@ -131,7 +131,7 @@ public class MotionProcess : MonoBehaviour
             UI_Hand = UI_HandRight;
             // HandType 0 is left-handed; the same check picks the phone model and the left-handed
             // animations.
-            if (MainProcess.Players[1].HandType == 0)
+            if (MainProcess.Players[1].HandType == (int)DominantHand.Left)
             {
                 UI_Hand = UI_HandLeft;
             }
@@ -156,7 +156,7 @@ public class MotionProcess : MonoBehaviour
             UI_Hand.SetActiveRecursively(false);
             UI_Player.SetActiveRecursively(true);
 
-            if (MainProcess.Players[1].HandType == 0)
+            if (MainProcess.Players[1].HandType == (int)DominantHand.Left)
             {
                 PhoneRight.SetActiveRecursively(false);
                 PhoneLeft.SetActiveRecursively(true);
@@ -169,7 +169,7 @@ public class MotionProcess : MonoBehaviour
             transform.Find("UI_Player/MotionText1").renderer.enabled = true;
             transform.Find("UI_Player/MotionText2").renderer.enabled = false;
             string sPlayerAnim = "basketball_jump";
-            if (MainProcess.Players[1].HandType == 0)
+            if (MainProcess.Players[1].HandType == (int)DominantHand.Left)
             {
                 sPlayerAnim = "basketball_jump_left";
             }
@@ -211,7 +211,7 @@ public class MotionProcess : MonoBehaviour
             transform.Find("UI_Player/MotionText1").renderer.enabled = false;
             transform.Find("UI_Player/MotionText2").renderer.enabled = true;
             sPlayerAnim = "basketball_throw";
-            if (MainProcess.Players[1].HandType == 0)
+            if (MainProcess.Players[1].HandType == (int)DominantHand.Left)
             {
                 sPlayerAnim = "basketball_throw_left";
             }

@@ -48,7 +48,7 @@ public class PlayerData
     }
     public void SetHandControl()
     {
-        if (HandType == 0)
+        if (HandType == (int)DominantHand.Left)
         {
             GameFifo.SendMsg(ID, "LeftHand");
         }
@@ -131,7 +131,7 @@ public class PlayerData
         // throw.
         Player.LaunchPostionLeft.renderer.enabled = false;
         Player.LaunchPostionRight.renderer.enabled = false;
-        if (HandType == 0)
+        if (HandType == (int)DominantHand.Left)
         {
             Player.LaunchPostion = Player.LaunchPostionLeft;
         }
