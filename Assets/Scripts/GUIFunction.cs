@@ -91,27 +91,25 @@ public class GUIFunction : MonoBehaviour {
 		Texture2D btn2 = GetPicture(btnName2);
 		int x = (int)Input.mousePosition.x;
 		int y = (int)(Screen.height - Input.mousePosition.y);
-		bool ret = false;
 		Texture2D curTex;
 		// This is the tenths digit of real time. Values 0-4 against 5-9 give a half-second on/off
 		// blink.
-		int last = (int)(Time.realtimeSinceStartup*10%10);
+		int blinkPhase = (int)(Time.realtimeSinceStartup*10%10);
 		// The button hovered most recently keeps blinking highlighted after the mouse leaves it.
-		if(last < 5 && index == ButtonIndex){
-			last = 0;
+		if(blinkPhase < 5 && index == ButtonIndex){
+			blinkPhase = 0;
 		}else{
-			last = 1;
+			blinkPhase = 1;
 		}
 		// Mouse y was flipped above to GUI space, which has its origin at the top left. Hovering
 		// moves ButtonIndex, so the blink follows the latest hovered button.
-		if(x>=left && y>=top && x<=left+width && y<=top+height || last == 0){
+		if(x>=left && y>=top && x<=left+width && y<=top+height || blinkPhase == 0){
 			ButtonIndex = index;
 			curTex = btn2;
 		}else{
 			curTex = btn1;
 		}
-		ret = GUI.Button (new Rect(left,top,width,height),curTex,ButtonStyle);
-		return ret;
+		return GUI.Button (new Rect(left,top,width,height),curTex,ButtonStyle);
 	}
 	
 

@@ -4,7 +4,6 @@ public class LogoProcess : MonoBehaviour {
 	
 	public static bool IsShow = false;
     private bool IsPlaySound;
-    private int fps = 24;
 
     private void Awake() {
        
@@ -16,28 +15,25 @@ public class LogoProcess : MonoBehaviour {
         GlobalSetting.Init();
     }
 
-    private float ThrowTime;
+    private float ElapsedTime;
 
     // Counted once a frame here, since OnGUI can run more than once per frame.
     void Update() {
-        ThrowTime += Time.deltaTime;
+        ElapsedTime += Time.deltaTime;
     }
 
     private void OnGUI() {
 
         // Nothing is drawn and no sound plays during the first 0.5 s.
-        if (ThrowTime < 0.5f) return;
+        if (ElapsedTime < 0.5f) return;
 
-        float time = ThrowTime - 0.5f;
+        float time = ElapsedTime - 0.5f;
 
         if (!IsPlaySound) {
             IsPlaySound = true;
-            AudioSource audio = gameObject.GetComponent<AudioSource>();
-            audio.Play();
+            gameObject.GetComponent<AudioSource>().Play();
         }
 
-		int KeyImage = (int)(time * fps);
-		
 		Texture2D imgLogo = (Texture2D)Resources.Load("Photos/logo_anm/weldetra_anm_003");
 		
         if (imgLogo != null) GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), imgLogo);

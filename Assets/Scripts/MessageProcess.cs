@@ -219,13 +219,13 @@ public class MessageProcess : MonoBehaviour
     /// Wraps around: from 0 with -1 it goes to MaxButtonIndex, and past the max it goes to 0. Does
     /// nothing when there are no buttons.
     /// </summary>
-    void MoveMenu(int cur)
+    void MoveMenu(int step)
     {
         if (MaxButtonIndex < 0)
         {
             return;
         }
-        ButtonIndex += cur;
+        ButtonIndex += step;
         if (ButtonIndex < 0) { ButtonIndex = MaxButtonIndex; }
         if (ButtonIndex > MaxButtonIndex) { ButtonIndex = 0; }
     }

@@ -18,7 +18,7 @@ public class ShopProcess
 		MainProcess.Players[1].GoalType = 0;
 		MainProcess.Players[1].BallType = 0;
 		MainProcess.Players[1].ItemType = 0;
-		MainProcess.Players[1].HandType = 1;
+		MainProcess.Players[1].HandType = (int)DominantHand.Right;
 		
 		MainProcess.Players[2].ID = 2;
 		MainProcess.Players[2].SexType = 0;
@@ -26,7 +26,7 @@ public class ShopProcess
 		MainProcess.Players[2].BallType = 0;
 		MainProcess.Players[2].GoalType = 0;
 		MainProcess.Players[2].ItemType = 0;
-		MainProcess.Players[2].HandType = 1;
+		MainProcess.Players[2].HandType = (int)DominantHand.Right;
 
 		ItemLists[0] = new ArrayList();
 		ItemLists[1] = new ArrayList();

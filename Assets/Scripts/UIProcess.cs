@@ -234,9 +234,9 @@ public class UIProcess : MonoBehaviour {
     //=========================================
     public static void ClearFifoCmd()
     {
-        UIProcess.FifoCmd=System.String.Empty;
-        GameFifo.Devices[1].FifoMessage = System.String.Empty;
-        GameFifo.Devices[2].FifoMessage = System.String.Empty;
+        UIProcess.FifoCmd=string.Empty;
+        GameFifo.Devices[1].FifoMessage = string.Empty;
+        GameFifo.Devices[2].FifoMessage = string.Empty;
     }
     public static void SetTime(float t)
     {
@@ -377,10 +377,10 @@ public class UIProcess : MonoBehaviour {
             // On per-player screens (ChoosePlayerID 1 or 2) only that controller's messages are
             // read. ID 0 uses the merged message from all controllers.
             if (ChoosePlayerID > 0) scmd = GameFifo.Devices[ChoosePlayerID].FifoMessage;
-            int key = MenuProcess[(int)MenuType].OnUpdate(scmd);
+            int buttonIndex = MenuProcess[(int)MenuType].OnUpdate(scmd);
             // A non-negative return is a button index and is passed to MainProcess; -1 means
             // nothing was chosen.
-            if (key >= 0) MainProcess.ChooseButton(key);
+            if (buttonIndex >= 0) MainProcess.ChooseButton(buttonIndex);
         }
         IsRunCheckFIFO = false;
     }
@@ -570,9 +570,9 @@ public class UIProcess : MonoBehaviour {
                 obj.transform.parent = this.gameObject.transform;
                 obj.transform.localPosition = new Vector3(0, 0, 0);
 
-                // The prefab in slot 23 is instantiated without being activated and adds no
+                // The Device prefab is instantiated without being activated and adds no
                 // progress for that step.
-                if (i != 23) 
+                if (i != (int)UIMenuType.Device) 
                 {
                     obj.SetActiveRecursively(true);
                     LoadingProcess.LoadingStep += 2;
@@ -691,21 +691,21 @@ public class UIProcess_Base :  MonoBehaviour
         }
         return -1;
     }
-    protected void MoveButton(int cur)
+    protected void MoveButton(int step)
     {
         // Any cursor move also closes the achievement info popup.
         if (MAchivementUIManager.Instance() != null) MAchivementUIManager.Instance().CleanInfoJob();
 
         SoundProcess.SoundPlay(SoundType.Sound1, "voc_menu_move");
         if (Buttons[ButtonIndex] != null) Buttons[ButtonIndex].SetSelected(false);
-        ButtonIndex += cur;
+        ButtonIndex += step;
         // The index wraps around at both ends. A null slot is skipped by moving again in the same
         // direction, so at least one non-null button must exist.
         if (ButtonIndex < 0) ButtonIndex = ButtonCount - 1;
         if (ButtonIndex >= ButtonCount) ButtonIndex = 0;
         if (Buttons[ButtonIndex] == null)
         {
-            MoveButton(cur);
+            MoveButton(step);
         }
         else
         {

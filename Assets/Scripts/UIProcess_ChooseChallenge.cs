@@ -21,16 +21,16 @@ public class UIProcess_ChooseChallenge : UIProcess_Base
     private void Awake()
     {
         Buttons = new UIButton[4];
-        Buttons[0] = new UIButton(1, base.transform.Find("btn_10/Focus").gameObject, false);
-        Buttons[1] = new UIButton(2, base.transform.Find("btn_20/Focus").gameObject, false);
-        Buttons[2] = new UIButton(3, base.transform.Find("btn_30/Focus").gameObject, false);
-        Buttons[3] = new UIButton(0, base.transform.Find("button/btn_back").gameObject, "btn_back", "btn_back_click");
+        Buttons[0] = new UIButton(1, transform.Find("btn_10/Focus").gameObject, false);
+        Buttons[1] = new UIButton(2, transform.Find("btn_20/Focus").gameObject, false);
+        Buttons[2] = new UIButton(3, transform.Find("btn_30/Focus").gameObject, false);
+        Buttons[3] = new UIButton(0, transform.Find("button/btn_back").gameObject, "btn_back", "btn_back_click");
         ButtonCount = Buttons.Length;
         BackIndex = 3;
         OnStart(UIMenuType.ChooseChallenge);
-        Challenges[0] = base.transform.Find("btn_10").gameObject;
-        Challenges[1] = base.transform.Find("btn_20").gameObject;
-        Challenges[2] = base.transform.Find("btn_30").gameObject;
+        Challenges[0] = transform.Find("btn_10").gameObject;
+        Challenges[1] = transform.Find("btn_20").gameObject;
+        Challenges[2] = transform.Find("btn_30").gameObject;
     }
 
     public override void Show()
@@ -39,10 +39,10 @@ public class UIProcess_ChooseChallenge : UIProcess_Base
         // Buttons are rebuilt on every Show, so selection state from an earlier visit does not
         // carry over.
         Buttons = new UIButton[4];
-        Buttons[0] = new UIButton(1, base.transform.Find("btn_10/Focus").gameObject, false);
-        Buttons[1] = new UIButton(2, base.transform.Find("btn_20/Focus").gameObject, false);
-        Buttons[2] = new UIButton(3, base.transform.Find("btn_30/Focus").gameObject, false);
-        Buttons[3] = new UIButton(0, base.transform.Find("button/btn_back").gameObject, "btn_back", "btn_back_click");
+        Buttons[0] = new UIButton(1, transform.Find("btn_10/Focus").gameObject, false);
+        Buttons[1] = new UIButton(2, transform.Find("btn_20/Focus").gameObject, false);
+        Buttons[2] = new UIButton(3, transform.Find("btn_30/Focus").gameObject, false);
+        Buttons[3] = new UIButton(0, transform.Find("button/btn_back").gameObject, "btn_back", "btn_back_click");
         // ChallengeMode is 1-based while button slots are 0-based; a mode of 0 or below falls back
         // to the first level.
         ButtonIndex = MainProcess.ChallengeMode - 1;
@@ -60,7 +60,7 @@ public class UIProcess_ChooseChallenge : UIProcess_Base
         for (int j = 1; j <= 3; j++)
         {
             PageItems[j] = ShopProcess.GetItem(ItemDataType.Challenge, j);
-            LockObjects[j] = base.transform.Find("btn_" + j + "0/Lock").gameObject;
+            LockObjects[j] = transform.Find("btn_" + j + "0/Lock").gameObject;
             // With a user ID the lock follows achievement 10 + j, e.g. level 2 checks achievement
             // 12; with no user ID it follows the shop item's CanUsed flag.
             if (GameFifo.UserInfo.UserID != string.Empty)
@@ -82,10 +82,9 @@ public class UIProcess_ChooseChallenge : UIProcess_Base
         {
             return -1;
         }
-        UIButton item = Buttons[Index];
         // From here Index is the button's own value (0 = back, 1 to 3 = level), not its slot in
         // Buttons.
-        Index = item.Index;
+        Index = Buttons[Index].Index;
         SoundProcess.SoundPlay(SoundType.Sound1, "voc_menu_select");
         if (Index == 0)
         {

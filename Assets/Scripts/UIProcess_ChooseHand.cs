@@ -10,38 +10,37 @@ public class UIProcess_ChooseHand : UIProcess_Base
     private void Awake()
     {
         Buttons = new UIButton[3];
-        Buttons[0] = new UIButton(0, base.transform.Find("handedness/handedness_1p").gameObject, false);
-        Buttons[1] = new UIButton(1, base.transform.Find("handedness/handedness_2p").gameObject, false);
-        Buttons[2] = new UIButton(2, base.transform.Find("btn_back").gameObject, "btn_back", "btn_back_click");
+        Buttons[0] = new UIButton(0, transform.Find("handedness/handedness_1p").gameObject, false);
+        Buttons[1] = new UIButton(1, transform.Find("handedness/handedness_2p").gameObject, false);
+        Buttons[2] = new UIButton(2, transform.Find("btn_back").gameObject, "btn_back", "btn_back_click");
         ButtonCount = Buttons.Length;
         BackIndex = 2;
         OnStart(UIMenuType.ChooseHand);
-        SelectHands[0] = base.transform.Find("handedness_ lift").gameObject;
-        SelectHands[1] = base.transform.Find("handedness_ right").gameObject;
+        SelectHands[0] = transform.Find("handedness_ lift").gameObject;
+        SelectHands[1] = transform.Find("handedness_ right").gameObject;
     }
 
     public override void Show()
     {
         base.Show();
         // Both hand buttons show the same texture, picked by the current player's ID.
-        string level = "handedness_" + UIProcess.ChoosePlayerID + "p";
-        Buttons[0].MenuObject.renderer.material.mainTexture = GetPicture(level);
-        Buttons[1].MenuObject.renderer.material.mainTexture = GetPicture(level);
+        string handPicture = "handedness_" + UIProcess.ChoosePlayerID + "p";
+        Buttons[0].MenuObject.renderer.material.mainTexture = GetPicture(handPicture);
+        Buttons[1].MenuObject.renderer.material.mainTexture = GetPicture(handPicture);
         // HandType doubles as the selected button slot, so it must stay 0 or 1.
         ButtonIndex = MainProcess.Players[UIProcess.ChoosePlayerID].HandType;
         for (int i = 0; i < ButtonCount; i++)
         {
             Buttons[i].SetSelected(ButtonIndex == i);
         }
-        base.transform.Find("handedness/PlayerID").renderer.material.mainTexture = GetPicture("basketball_shop_" + UIProcess.ChoosePlayerID + "p");
+        transform.Find("handedness/PlayerID").renderer.material.mainTexture = GetPicture("basketball_shop_" + UIProcess.ChoosePlayerID + "p");
         SelectHands[0].animation.Stop("select_hand");
         SelectHands[1].animation.Stop("select_hand");
     }
 
     protected override int OnButtonClick(int Index)
     {
-        UIButton item = Buttons[Index];
-        Index = item.Index;
+        Index = Buttons[Index].Index;
         SoundProcess.SoundPlay(SoundType.Sound1, "voc_menu_select");
         if (Index == 2)
         {

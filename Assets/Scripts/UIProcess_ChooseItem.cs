@@ -585,15 +585,15 @@ public class UIProcess_ChooseItem : UIProcess_Base
 	    	}
 			PageItems[i]=item;						
 			LockObjects[i].renderer.enabled=!item.CanUsed;
-			Texture2D NameObj=UIProcess_Base.GetPicture("ItemName/"+item.GetPrefabName(0));
-			if (NameObj==null) 
+			Texture2D NameTexture=UIProcess_Base.GetPicture("ItemName/"+item.GetPrefabName(0));
+			if (NameTexture==null) 
 			{
 				NameObjects[i].renderer.enabled=false;
 			}
 			else
 			{
 				NameObjects[i].renderer.enabled=true;
-				NameObjects[i].renderer.material.mainTexture=NameObj;
+				NameObjects[i].renderer.material.mainTexture=NameTexture;
 			}	
 
 			// For player 2, item 4 shows as locked while the shared goal isn't 1.
@@ -605,12 +605,12 @@ public class UIProcess_ChooseItem : UIProcess_Base
 			GetWayObjects[i].renderer.material.mainTexture=UIProcess_Base.GetPicture(GetWayNames[type]);
 			GetWayObjects[i].renderer.enabled=true;
 
-			Transform BreakTrans=ItemPostions[TabIndex*PageSize+i];
-	    	if (BreakTrans!=null) 
+			Transform MountTrans=ItemPostions[TabIndex*PageSize+i];
+	    	if (MountTrans!=null) 
 	    	{
 	    		// Models are created lazily and cached on the ItemData, so later pages and tabs
 	    		// reuse them.
-	    		if(item.ItemObject==null) item.ItemObject=CreateObject(DataType,Player.SexType,item.ID,BreakTrans);
+	    		if(item.ItemObject==null) item.ItemObject=CreateObject(DataType,Player.SexType,item.ID,MountTrans);
 	    		item.ItemObject.SetActiveRecursively(true);
 		    }    						        	
         }
@@ -622,22 +622,22 @@ public class UIProcess_ChooseItem : UIProcess_Base
 	private void ShowItemExplain()
 	{
 		if (IsShowItemsThreding)return;
-		Texture2D ExplainObj=null;
+		Texture2D ExplainTexture=null;
 		// Only item slots have explanations. On other rows the explain panel is hidden.
 		if (Menus[ButtonIndex].Row == 2) 
 		{
 		    ItemData Item=PageItems[Menus[ButtonIndex].Column];
 		    ExplainObject.renderer.enabled=true;
-			ExplainObj=UIProcess_Base.GetPicture("ItemExplain/"+Item.GetPrefabName(0));
+			ExplainTexture=UIProcess_Base.GetPicture("ItemExplain/"+Item.GetPrefabName(0));
 		}
-		if (ExplainObj==null) 
+		if (ExplainTexture==null) 
 		{
 			ExplainObject.renderer.enabled=false;
 		}
 		else
 		{
 			ExplainObject.renderer.enabled=true;
-			ExplainObject.renderer.material.mainTexture=ExplainObj;
+			ExplainObject.renderer.material.mainTexture=ExplainTexture;
 		}
 	}
 	
@@ -678,12 +678,12 @@ public class UIProcess_ChooseItem : UIProcess_Base
 			
     	// The ShowParticle child must exist under each mount path above, or this throws.
     	GameObject srcParticle=(GameObject)Instantiate(Resources.Load(ParticleName));
-        Transform BreakTrans=transform.Find(TransName);
-    	Transform ParTrans=BreakTrans.Find("ShowParticle");
+        Transform MountTrans=transform.Find(TransName);
+    	Transform ParTrans=MountTrans.Find("ShowParticle");
     	srcParticle.transform.parent=ParTrans;
 	    srcParticle.transform.localPosition=new Vector3(0,0,0);
 	    
-    	SelectItemObjects[(int)DataType]=CreateObject(DataType,Player.SexType,index,BreakTrans);    	   	
+    	SelectItemObjects[(int)DataType]=CreateObject(DataType,Player.SexType,index,MountTrans);    	   	
 	}
 	
 	private IEnumerator BuyItemThred(string ItemKey)

@@ -20,7 +20,7 @@ public class UIProcess_ChooseMode : UIProcess_Base
 		Buttons[2] = new UIButton(2, transform.Find("button/text_normal_ duble_marquee").gameObject	, "text_normal_ duble"		, "text_normal_ duble_click");	// 雙人
 		Buttons[3] = new UIButton(4, transform.Find("button/text_normal_ single_click").gameObject	, "text_ PK"				, "text_ PK_click");	// 對戰
 		Buttons[4] = new UIButton(0, transform.Find("button/btn_back_click").gameObject		, "btn_back"				, "btn_back_click");	// 回上一頁
-		base.ButtonCount = Buttons.Length;
+		ButtonCount = Buttons.Length;
 		// Slot 4 is the back button, so back input lands on the index-0 action.
 		BackIndex = 4;
 		
@@ -52,8 +52,7 @@ public class UIProcess_ChooseMode : UIProcess_Base
 	protected override int OnButtonClick (int Index)
 	{
 		// Index arrives as a slot number and is replaced by the button's mode index.
-		UIButton btn = Buttons[Index];
-		Index = btn.Index;
+		Index = Buttons[Index].Index;
 		
 		// 語音
 		SoundProcess.SoundPlay(SoundType.Sound1, "voc_menu_select");

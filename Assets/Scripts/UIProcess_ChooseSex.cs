@@ -19,7 +19,7 @@ public class UIProcess_ChooseSex : UIProcess_Base
 		Buttons[0] = new UIButton(0, transform.Find("male/Cursor").gameObject			, false);
 		Buttons[1] = new UIButton(1, transform.Find("female/Cursor").gameObject		, false);
 		Buttons[2] = new UIButton(2, transform.Find("btn_back").gameObject					, "btn_back"			, "btn_back_click");
-		base.ButtonCount = Buttons.Length;
+		ButtonCount = Buttons.Length;
 		BackIndex = 2;
 		
 		OnStart(UIMenuType.ChooseSex);
@@ -34,9 +34,9 @@ public class UIProcess_ChooseSex : UIProcess_Base
 		//初始化
 		base.Show();
 		
-		string basketballPic = "handedness_" + UIProcess.ChoosePlayerID + "p";
-		Buttons[0].MenuObject.renderer.material.mainTexture = GetPicture(basketballPic);
-		Buttons[1].MenuObject.renderer.material.mainTexture = GetPicture(basketballPic);
+		string pictureName = "handedness_" + UIProcess.ChoosePlayerID + "p";
+		Buttons[0].MenuObject.renderer.material.mainTexture = GetPicture(pictureName);
+		Buttons[1].MenuObject.renderer.material.mainTexture = GetPicture(pictureName);
 		
 		//還原先前選擇
 		ButtonIndex = MainProcess.Players[UIProcess.ChoosePlayerID].SexType;
@@ -45,8 +45,8 @@ public class UIProcess_ChooseSex : UIProcess_Base
 			Buttons[i].SetSelected(ButtonIndex == i);
 		}
 		
-		basketballPic = "basketball_shop_" + UIProcess.ChoosePlayerID + "p";
-		transform.Find("Role selection/PlayerID").renderer.material.mainTexture = GetPicture(basketballPic);
+		pictureName = "basketball_shop_" + UIProcess.ChoosePlayerID + "p";
+		transform.Find("Role selection/PlayerID").renderer.material.mainTexture = GetPicture(pictureName);
 	
 		
 		SelectPlayers[0].animation.Play("Waiting");
@@ -64,8 +64,7 @@ public class UIProcess_ChooseSex : UIProcess_Base
 		if(IsGoNext == true)
 			return -1;
 		
-		UIButton btn = Buttons[Index];
-		Index = btn.Index;
+		Index = Buttons[Index].Index;
 		
 		// 語音
 		SoundProcess.SoundPlay(SoundType.Sound1, "voc_menu_select");

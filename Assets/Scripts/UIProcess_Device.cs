@@ -26,7 +26,7 @@ public class UIProcess_Device : UIProcess_Base
 
 		Buttons[0] = new UIButton(0, transform.Find("btn_menu").gameObject				, "btn_back_menu"			, "btn_back_menu_click");
 		
-		base.ButtonCount = Buttons.Length;
+		ButtonCount = Buttons.Length;
 		BackIndex = 0;
 
 		QRCodeObject = transform.Find ("connect_/two-dimension code").gameObject;

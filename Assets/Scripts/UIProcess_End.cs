@@ -13,7 +13,7 @@ public class UIProcess_End : UIProcess_Base
 		Buttons[0] = new UIButton(0, transform.Find("btn/btn_resume").gameObject, "btn_resume", "btn_resume_click");
 		Buttons[1] = new UIButton(0, transform.Find("btn/btn_exit").gameObject     , "btn_exit"     , "btn_exit_click");
 		Buttons[2] = new UIButton(0, transform.Find("btn/btn_back_menu").gameObject, "btn_back_menu", "btn_back_menu_click");
-		base.ButtonCount = Buttons.Length;
+		ButtonCount = Buttons.Length;
 		BackIndex = 2;
 		
 		OnStart(UIMenuType.End);

@@ -14,7 +14,7 @@ public class UIProcess_MainMenu : UIProcess_Base
 		Buttons[2] = new UIButton(2, transform.Find("buttong/menu_setting_new").gameObject		, "menu_setting_new"		, "menu_setting_marquee");
 		Buttons[3] = new UIButton(3, transform.Find("buttong/menu_guide_new").gameObject	, "menu_guide_new"	, "menu_guide_marquee");
 		Buttons[4] = new UIButton(4, transform.Find("buttong/menu_exit_new").gameObject		, "menu_exit_new"			, "menu_exit_marquee");
-		base.ButtonCount = Buttons.Length;
+		ButtonCount = Buttons.Length;
 		// -1 means the main menu has no back action.
 		BackIndex = -1;
 		
@@ -37,8 +37,7 @@ public class UIProcess_MainMenu : UIProcess_Base
 	{
 		if(Index < 0 || Index >= Buttons.Length) return -1;
 		
-		UIButton btn = Buttons[Index];
-		Index = btn.Index;
+		Index = Buttons[Index].Index;
 		
 		// 語音
 		SoundProcess.SoundPlay(SoundType.Sound1, "voc_menu_select");

@@ -12,14 +12,14 @@ public class UIProcess_Pause : UIProcess_Base
 		Buttons[1] = new UIButton(0, transform.Find("btn/btn_pause_renew").gameObject		, "btn_pause_renew"			, "btn_pause_renew_click");
 		Buttons[2] = new UIButton(0, transform.Find("btn/btn_primary menu").gameObject		, "btn_primary menu"			, "btn_primary menu_click");
 		Buttons[3] = new UIButton(0, transform.Find("btn/btn_Leave the game").gameObject	, "btn_Leave the game"			, "btn_Leave the game_click");
-		base.ButtonCount = Buttons.Length;
+		ButtonCount = Buttons.Length;
         BackIndex = 0;
 
         // Without an animation clip the method returns before OnStart, so the menu is not
         // registered.
-        if (base.animation == null) return;
-        if (base.animation.GetClipCount() == 0) return;
-        AnimationState MenuState = base.animation[base.animation.clip.name];
+        if (animation == null) return;
+        if (animation.GetClipCount() == 0) return;
+        AnimationState MenuState = animation[animation.clip.name];
         if (MenuState)
         {
             MenuState.wrapMode = WrapMode.Once;
@@ -40,13 +40,13 @@ public class UIProcess_Pause : UIProcess_Base
 
         // 跑畫面動畫
         
-        AnimationState MenuState = base.animation[base.animation.clip.name];
+        AnimationState MenuState = animation[animation.clip.name];
         MenuState.speed = 1000;
 
         // Time is slowed, not stopped, so the intro animation can still finish playing.
         Time.timeScale = 0.001f;
 	
-		base.animation.Play();
+		animation.Play();
 
 	}
 	
@@ -55,9 +55,9 @@ public class UIProcess_Pause : UIProcess_Base
 	{
         // Once the intro ends at the slowed scale, time is fully stopped; checking for 0.001 stops
         // this from running again while paused.
-        if (Time.timeScale == 0.001f && ! base.animation.isPlaying)
+        if (Time.timeScale == 0.001f && ! animation.isPlaying)
 		{
-			base.animation.Stop();
+			animation.Stop();
             Time.timeScale = 0;
 		}
 		

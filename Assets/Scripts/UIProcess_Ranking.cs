@@ -14,7 +14,7 @@ public class UIProcess_Ranking : UIProcess_Base
 		//設置按鈕
 		Buttons = new UIButton[1];
 		Buttons[0] = new UIButton(0, transform.Find("btn_ok").gameObject, "btn_ok", "btn_ok_click");
-		base.ButtonCount = Buttons.Length;
+		ButtonCount = Buttons.Length;
 		BackIndex = 0;
 		
 		// Slots 0 to 4 are ranks 1 to 5; slot 5 is the top-record row under icon_1_1.
@@ -32,14 +32,14 @@ public class UIProcess_Ranking : UIProcess_Base
 	public override void SetScore(PlayerData player)
 	{
 		int nowScore = player.GameScore;
-		int nowRc = player.NowRecordRanking;
+		int playerRank = player.NowRecordRanking;
 			
-		int nowID2 = -1;
+		int player2Rank = -1;
 		// In mode 2 both players' ranks are highlighted, and the higher score is checked against
 		// the top record.
 		if(MainProcess.GameMode == 2)
 		{
-			nowID2 = MainProcess.Players[2].NowRecordRanking;
+			player2Rank = MainProcess.Players[2].NowRecordRanking;
 			
 			if(nowScore < MainProcess.Players[2].GameScore)
 				nowScore = MainProcess.Players[2].GameScore;
@@ -52,7 +52,7 @@ public class UIProcess_Ranking : UIProcess_Base
 			if(state)
 			{
 				// A rank of -1 matches no slot, so only placed players' rows loop.
-				if(i == nowRc || i == nowID2)
+				if(i == playerRank || i == player2Rank)
 				{
 					state.wrapMode = WrapMode.Loop;
 				}
@@ -72,7 +72,7 @@ public class UIProcess_Ranking : UIProcess_Base
 		
 		Debug.Log("RecordTopName=" + MainProcess.RecordTopName);
 		
-		string krs = "icon_1_1";
+		string rowPath = "icon_1_1";
 		
 		if(MainProcess.RecordTopName != string.Empty)
 		{
@@ -80,30 +80,30 @@ public class UIProcess_Ranking : UIProcess_Base
 			// only 10.
 			string scoreStr = MainProcess.RecordTopScore.ToString("00");
 			
-			SetNumberTexture2(transform.Find(krs + "/Score00").gameObject, scoreStr.Substring(0, 1));
-			SetNumberTexture2(transform.Find(krs + "/Score01").gameObject, scoreStr.Substring(1, 1));
-			SetTexture(transform.Find(krs + "/Icon0").gameObject, "Icon/" + MainProcess.RecordTopName);
+			SetNumberTexture2(transform.Find(rowPath + "/Score00").gameObject, scoreStr.Substring(0, 1));
+			SetNumberTexture2(transform.Find(rowPath + "/Score01").gameObject, scoreStr.Substring(1, 1));
+			SetTexture(transform.Find(rowPath + "/Icon0").gameObject, "Icon/" + MainProcess.RecordTopName);
 		}
 		else
 		{
-			SetNumberTexture2(transform.Find(krs + "/Score00").gameObject, string.Empty);
-			SetNumberTexture2(transform.Find(krs + "/Score01").gameObject, string.Empty);
-			SetTexture(transform.Find(krs + "/Icon0").gameObject, string.Empty);
+			SetNumberTexture2(transform.Find(rowPath + "/Score00").gameObject, string.Empty);
+			SetNumberTexture2(transform.Find(rowPath + "/Score01").gameObject, string.Empty);
+			SetTexture(transform.Find(rowPath + "/Icon0").gameObject, string.Empty);
 		}
 
 		for(int i = 0; i < MainProcess.RecordScores.Length; i++)
 		{
 			// Rank 1 lives under icon_1, the others under text_2 to text_5.
-			krs = i == 0 ? "icon_1" : "text_" + (i+1);
+			rowPath = i == 0 ? "icon_1" : "text_" + (i+1);
 			
 			string scoreStr = MainProcess.RecordScores[i].ToString("00");
 			
 			// An empty name clears the row's icon and digits.
 			if(MainProcess.RecordNames[i] != string.Empty)
 			{
-				SetTexture(transform.Find(krs + "/Icon" + (i+1)).gameObject, "Icon/" + MainProcess.RecordNames[i]);
-				SetNumberTexture2(transform.Find(krs + "/Score" + (i+1) + "0").gameObject, scoreStr.Substring(0, 1));
-				SetNumberTexture2(transform.Find(krs + "/Score" + (i+1) + "1").gameObject, scoreStr.Substring(1, 1));
+				SetTexture(transform.Find(rowPath + "/Icon" + (i+1)).gameObject, "Icon/" + MainProcess.RecordNames[i]);
+				SetNumberTexture2(transform.Find(rowPath + "/Score" + (i+1) + "0").gameObject, scoreStr.Substring(0, 1));
+				SetNumberTexture2(transform.Find(rowPath + "/Score" + (i+1) + "1").gameObject, scoreStr.Substring(1, 1));
 
 
 
@@ -111,9 +111,9 @@ public class UIProcess_Ranking : UIProcess_Base
 			else
 			{
 
-				SetTexture(transform.Find(krs + "/Icon" + (i+1)).gameObject, string.Empty);
-				SetNumberTexture2(transform.Find(krs + "/Score" + (i+1) + "0").gameObject, string.Empty);
-				SetNumberTexture2(transform.Find(krs + "/Score" + (i+1) + "1").gameObject, string.Empty);
+				SetTexture(transform.Find(rowPath + "/Icon" + (i+1)).gameObject, string.Empty);
+				SetNumberTexture2(transform.Find(rowPath + "/Score" + (i+1) + "0").gameObject, string.Empty);
+				SetNumberTexture2(transform.Find(rowPath + "/Score" + (i+1) + "1").gameObject, string.Empty);
 			}
 		}
 		

@@ -9,7 +9,7 @@ public class UIProcess_Result2: UIProcess_Base
 	{
 		Buttons = new UIButton[1];
 		Buttons[0] = new UIButton(0, transform.Find("btn_ok").gameObject, "btn_ok", "btn_ok_click");
-		base.ButtonCount = Buttons.Length;
+		ButtonCount = Buttons.Length;
 		BackIndex = 0;
 		
 		OnStart(UIMenuType.Result2);
@@ -17,23 +17,22 @@ public class UIProcess_Result2: UIProcess_Base
 	
 	public override void SetScore(PlayerData player)
 	{
-		string krs = "icon_1_1/";
+		string iconPath = "icon_1_1/";
 		
 		// Player 2 draws into icon_2, every other ID into icon_1_1.
 		if(player.ID == 2)
-			krs = "icon_2/";
+			iconPath = "icon_2/";
 		
 		// Six digits in the order normal balls, money balls, score; each count must stay under 100
 		// or the digits shift.
 		string score = player.NormalBallCount.ToString("00") + player.MoneyBallCount.ToString("00") + player.GameScore.ToString("00");
 		
-		SetTexture(transform.Find(krs + "icon_player").gameObject, "Icon/" + player.GetPrefrabName());
-		SetTexture(transform.Find(krs + "icon_moneyball").gameObject, "Icon/Basketball" + player.BallType.ToString("00"));
+		SetTexture(transform.Find(iconPath + "icon_player").gameObject, "Icon/" + player.GetPrefrabName());
+		SetTexture(transform.Find(iconPath + "icon_moneyball").gameObject, "Icon/Basketball" + player.BallType.ToString("00"));
 		
 		for(int i = 0; i < 6; i++)
 		{
-			GameObject go = transform.Find(krs + "text" + (i + 1)).gameObject; 
-			SetNumberTexture2(go, score.Substring(i, 1));
+			SetNumberTexture2(transform.Find(iconPath + "text" + (i + 1)).gameObject, score.Substring(i, 1));
 		}
 	}
 }

@@ -53,15 +53,15 @@ public class UIProcess_Setting : UIProcess_Base {
 
         // Slider ranges come from the balls' starting positions in the scene, so they must be read
         // before MoveSettingButton moves any ball.
-        float MusicMinX = transform.Find("setting/setting_ball_music").position.x;
-        float MusicMaxX = transform.Find("setting/setting_ball_sound").position.x;
-        float QualityMinX = transform.Find("setting/setting_ball_quality").position.x;
+        float SliderMinX = transform.Find("setting/setting_ball_music").position.x;
+        float VolumeMaxX = transform.Find("setting/setting_ball_sound").position.x;
+        float QualityMaxX = transform.Find("setting/setting_ball_quality").position.x;
         float ResolutionMaxX = transform.Find("setting/setting_ball_resolution").position.x;
 
-        Menus[0] = new SettingButton(0, 0, transform.Find("setting/setting_ball_music").gameObject, "setting_ball", "setting_ball_click", MusicMinX, MusicMaxX);
-        Menus[1] = new SettingButton(1, 0, transform.Find("setting/setting_ball_sound").gameObject, "setting_ball", "setting_ball_click", MusicMinX, MusicMaxX);
-        Menus[2] = new SettingButton(2, 0, transform.Find("setting/setting_ball_resolution").gameObject, "setting_ball", "setting_ball_click", MusicMinX, ResolutionMaxX);
-        Menus[3] = new SettingButton(3, 0, transform.Find("setting/setting_ball_quality").gameObject, "setting_ball", "setting_ball_click", MusicMinX, QualityMinX);
+        Menus[0] = new SettingButton(0, 0, transform.Find("setting/setting_ball_music").gameObject, "setting_ball", "setting_ball_click", SliderMinX, VolumeMaxX);
+        Menus[1] = new SettingButton(1, 0, transform.Find("setting/setting_ball_sound").gameObject, "setting_ball", "setting_ball_click", SliderMinX, VolumeMaxX);
+        Menus[2] = new SettingButton(2, 0, transform.Find("setting/setting_ball_resolution").gameObject, "setting_ball", "setting_ball_click", SliderMinX, ResolutionMaxX);
+        Menus[3] = new SettingButton(3, 0, transform.Find("setting/setting_ball_quality").gameObject, "setting_ball", "setting_ball_click", SliderMinX, QualityMaxX);
 
         // The three action buttons share row 4, which is also the row MoveMenu treats as outside
         // the slider rows 0 to 3.
@@ -108,8 +108,8 @@ public class UIProcess_Setting : UIProcess_Base {
         }
         // Tenths digit of seconds since the last move: selected texture for the first half of each
         // second, plain for the second, giving a blink that restarts on every move.
-        int num = (int)((Time.realtimeSinceStartup - MoveTime) * 10 % 10);
-        if (num < 5) {
+        int blinkStep = (int)((Time.realtimeSinceStartup - MoveTime) * 10 % 10);
+        if (blinkStep < 5) {
             Menus[ButtonIndex].SetSelected(true);
         } else {
             Menus[ButtonIndex].SetSelected(false);

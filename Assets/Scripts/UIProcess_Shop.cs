@@ -54,8 +54,8 @@ public class UIProcess_Shop : UIProcess_Base
 		
 		// Tenths of a second since the last move, 0..9; the selection shows for the first half of
 		// each second, e.g. 1.37 s gives 3, lit.
-		int t = (int)( ( Time.realtimeSinceStartup - MoveTime ) * 10.0f % 10.0f );
-		Menus[ ButtonIndex ].SetSelected( t < 5 );
+		int step = (int)( ( Time.realtimeSinceStartup - MoveTime ) * 10.0f % 10.0f );
+		Menus[ ButtonIndex ].SetSelected( step < 5 );
 	
 		if( sCmd == "Enter" )	ButtonClick( ButtonIndex );
 		else
