@@ -4,7 +4,7 @@ public class AchivementTestBug : MonoBehaviour {
 	
 	private int count;
 	private string key = string.Empty;
-	private string num = string.Empty;
+	private string countText = string.Empty;
 	// Use this for initialization
 	void Start () {
 	}
@@ -16,7 +16,7 @@ public class AchivementTestBug : MonoBehaviour {
 		
 		// input count
 		GUI.Label(new Rect(185,100,30,25),"Count");
-		num = GUI.TextField(new Rect(225,100,25,30),num);
+		countText = GUI.TextField(new Rect(225,100,25,30),countText);
 		
 		if(GUI.Button(new Rect(255,100,100,20),"Check")){
 			// Takes the first achievement whose VarName equals the typed key; only that match adds
@@ -27,7 +27,7 @@ public class AchivementTestBug : MonoBehaviour {
 					GUI.Label(new Rect(30,10,100,20),"Input errors, please retry!");
 				}else{
 					// An unparsable count leaves count at 0, so the counter gets 0 added.
-					int.TryParse(num, out count);
+					int.TryParse(countText, out count);
 					AchievementManager.AddVarCount(key, count);
 					Debug.Log("key:"+key+"count:"+count);
 					break;

@@ -258,8 +258,7 @@ public class DYMsgDownload {
                 bPackage [ii] = (byte)(bPackage [ii] ^ bKey2 ^ bKey1);
             }
             System.Text.UTF8Encoding UTF8 = new System.Text.UTF8Encoding ();
-            string sReturn = UTF8.GetString (bPackage);
-            return sReturn;
+            return UTF8.GetString (bPackage);
         }
     } // End Class PropertyList
 } // End DYMsgDownload

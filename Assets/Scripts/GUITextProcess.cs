@@ -9,7 +9,7 @@ public class GUITextProcess : MonoBehaviour {
 	
 	public Camera Cam;
 	
-	int StartIndex ;
+	int ShownLength ;
 	
 	float LastTime ;
 	
@@ -76,7 +76,7 @@ public class GUITextProcess : MonoBehaviour {
 			delay = FastDelayTime;
 		}
 		
-		IsTextEnd = StartIndex >= MsgText.Length;
+		IsTextEnd = ShownLength >= MsgText.Length;
 		// At most one character is added per OnGUI call, so GUI event frequency also caps the
 		// typing rate.
 		if (IsTextEnd == false && (Time.time >= LastTime + delay)) {
@@ -84,8 +84,8 @@ public class GUITextProcess : MonoBehaviour {
 				SoundProcess.SoundPlay (SoundType.LoopSound, "voc_guide_content");
 			}
 			LastTime = Time.time;
-			StartIndex++;
-			IsTextEnd = StartIndex >= MsgText.Length;
+			ShownLength++;
+			IsTextEnd = ShownLength >= MsgText.Length;
 			if(IsTextEnd){
 				SoundProcess.SoundStop (SoundType.LoopSound);
 			}
@@ -93,8 +93,8 @@ public class GUITextProcess : MonoBehaviour {
 		
 		// Layout units are 1% of screen height, and the rects above are in those units. The font
 		// scale is relative to a 720-pixel-high screen.
-		float width  = Screen.height / 100f;
-		float fontSize = Screen.height / 720f;
+		float unit  = Screen.height / 100f;
+		float fontScale = Screen.height / 720f;
 		// Player must be set before any text shows. The box is anchored 1.6 units above Player's
 		// position.
 		Vector3 v = Player.transform.position;
@@ -103,20 +103,20 @@ public class GUITextProcess : MonoBehaviour {
 		
 		
 		
-		float Left = v.x+width*BoxRect.x;
+		float Left = v.x+unit*BoxRect.x;
 		// Screen points have y going up from the bottom, while GUI y goes down, hence the flip.
-		float Top = Screen.height - v.y +width*BoxRect.y;
+		float Top = Screen.height - v.y +unit*BoxRect.y;
 		
 		
-		Rect rect = new Rect (Left,Top,width*BoxRect.width,width*BoxRect.height);
+		Rect rect = new Rect (Left,Top,unit*BoxRect.width,unit*BoxRect.height);
 		
 		GUI.DrawTexture (rect,picBox);
 		
 		if (IsShowConform ) {
-			Rect rectContinue = new Rect (Left+width*ContinueRect.x,Top+width*ContinueRect.y,width*ContinueRect.width,width*ContinueRect.height);
+			Rect rectContinue = new Rect (Left+unit*ContinueRect.x,Top+unit*ContinueRect.y,unit*ContinueRect.width,unit*ContinueRect.height);
 			
-			int lastTime= (int)(Time.realtimeSinceStartup*10%10);
-			if(lastTime<5){
+			int blinkStep= (int)(Time.realtimeSinceStartup*10%10);
+			if(blinkStep<5){
 				GUI.DrawTexture(rectContinue,picClickContinue);
 			}else{
 				GUI.DrawTexture(rectContinue,picClickContinueL);
@@ -126,37 +126,37 @@ public class GUITextProcess : MonoBehaviour {
 		// For "Perfect!" an image is drawn instead of the label. "\nPerfect!" is the form
 		// DoShowText gives short text.
 		if (MsgText == "Perfect!" || MsgText == "\nPerfect!") {
-			Rect rectPerfect = new Rect (Left+width*PerfectRect.x,Top+width*PerfectRect.y,width*PerfectRect.width,width*PerfectRect.height);
+			Rect rectPerfect = new Rect (Left+unit*PerfectRect.x,Top+unit*PerfectRect.y,unit*PerfectRect.width,unit*PerfectRect.height);
 			GUI.DrawTexture (rectPerfect,picPerfect);
 			return;
 		}
 		
 		if (IsShowBestTime) {
-			Rect TheBestTimeRect = new Rect (Left+width*this.TheBestTimeRect.x,Top+width*this.TheBestTimeRect.y,width*this.TheBestTimeRect.width,width*this.TheBestTimeRect.height);
+			Rect TheBestTimeRect = new Rect (Left+unit*this.TheBestTimeRect.x,Top+unit*this.TheBestTimeRect.y,unit*this.TheBestTimeRect.width,unit*this.TheBestTimeRect.height);
 			GUI.DrawTexture (TheBestTimeRect,picTheBestTime);
 		}
 		
 		if (IsShowBestTime2) {
-			Rect TheBestTimeRect2 = new Rect (Left+width*this.TheBestTimeRect2.x,Top+width*this.TheBestTimeRect2.y,width*this.TheBestTimeRect2.width,width*this.TheBestTimeRect2.height);
+			Rect TheBestTimeRect2 = new Rect (Left+unit*this.TheBestTimeRect2.x,Top+unit*this.TheBestTimeRect2.y,unit*this.TheBestTimeRect2.width,unit*this.TheBestTimeRect2.height);
 			GUI.DrawTexture (TheBestTimeRect2,picTheBestTime);
 		}
 		
 		GUI.skin  =  m_CN_Skin; 
 		// Scaling the GUI matrix also scales positions, so the text rect is divided by the same
 		// factor.
-		GUIUtility.ScaleAroundPivot(new Vector2(fontSize, fontSize), Vector2.zero);
+		GUIUtility.ScaleAroundPivot(new Vector2(fontScale, fontScale), Vector2.zero);
 		
-		rect = new Rect (Left+width*TextRect.x,Top+width*TextRect.y,width*TextRect.width,width*TextRect.height);
-		rect.x/=fontSize;
-		rect.y/=fontSize;
-		rect.width/=fontSize;
-		rect.height/=fontSize;
+		rect = new Rect (Left+unit*TextRect.x,Top+unit*TextRect.y,unit*TextRect.width,unit*TextRect.height);
+		rect.x/=fontScale;
+		rect.y/=fontScale;
+		rect.width/=fontScale;
+		rect.height/=fontScale;
 
 			// Clamping keeps Substring within the text length.
-			if (StartIndex>=MsgText.Length ) {
-				StartIndex = MsgText.Length;
+			if (ShownLength>=MsgText.Length ) {
+				ShownLength = MsgText.Length;
 			}
-			GUI.Label (rect, MsgText.Substring (0, StartIndex));
+			GUI.Label (rect, MsgText.Substring (0, ShownLength));
 	}
 	
 	public static void ShowText(string sText){
@@ -181,7 +181,7 @@ public class GUITextProcess : MonoBehaviour {
 		} else if (MsgText.Length <= 30) {
 			MsgText = "\n" + MsgText;
 		}
-		StartIndex = 0;
+		ShownLength = 0;
 		IsTextEnd = false;		 
 		IsShow = true;
 		IsShowConform = false;

@@ -90,9 +90,9 @@ public class GlobalSetting : MonoBehaviour
 		int screenX = ResolutionX ;
 		int screenY = ResolutionY ;
 		Debug.Log("Screen.X=" + screenX + "  Screen.Y=" + screenY);
-		float quote = (screenY*100) / (float)screenX;
+		float heightPercent = (screenY*100) / (float)screenX;
 		if(ResolutionLevel == 0){
-			if(quote>70){
+			if(heightPercent>70){
 				if(screenX > 1024)
 					screenX = 1024;
 				if(screenY > 768)

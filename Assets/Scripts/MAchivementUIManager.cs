@@ -92,8 +92,8 @@ public class MAchivementUIManager : MonoBehaviour
 	/// </summary>
 	private void CheckData ()
 	{
-		ArrayList oCheckList = AchievementManager.CheckAchievement ();
-		mFinishData = 0;
+		AchievementManager.CheckAchievement ();
+		mFinishCount = 0;
 		mDebugData = new DebugData[cMaxList];
 
 		for (int i = 0; i < cMaxList; i++) {
@@ -103,7 +103,7 @@ public class MAchivementUIManager : MonoBehaviour
 			mDebugData [i].mCupType = (AchievementManager.AchievementList [i] as AchievementData).Kind;
 			mDebugData [i].mFinish = (AchievementManager.AchievementList [i] as AchievementData).IsGet;
 			if( mDebugData [i].mFinish == true ){
-				mFinishData ++;
+				mFinishCount ++;
 			}
 		}
 	}
@@ -176,7 +176,7 @@ public class MAchivementUIManager : MonoBehaviour
 			mDebugData [i].mCupType = (AchievementManager.AchievementList [i] as AchievementData).Kind;
 			mDebugData [i].mFinish = (AchievementManager.AchievementList [i] as AchievementData).IsGet;
 			if( mDebugData [i].mFinish == true ){
-				mFinishData ++;
+				mFinishCount ++;
 			}
 		}
 
@@ -249,7 +249,7 @@ public class MAchivementUIManager : MonoBehaviour
 
 		mTitleTEXT = mUI.transform.FindChild ("TextGO/TitleText").GetComponent<TextMesh>();
 		// Reads, for example, "12 / 50".
-		mTitleTEXT.text = "目前达成的成就  "+mFinishData.ToString()+ " / "+cMaxList.ToString();
+		mTitleTEXT.text = "目前达成的成就  "+mFinishCount.ToString()+ " / "+cMaxList.ToString();
 		
 		mUI.transform.FindChild ("TextGO/TitleText").GetComponent<M3DTEXT>().SetTextColor (mTitleColor);
 		
@@ -266,7 +266,7 @@ public class MAchivementUIManager : MonoBehaviour
 		mUI.transform.FindChild ("TextGO/BtnText5").GetComponent<M3DTEXT>().SetTextColor (mBtnColor);
 		mUI.transform.FindChild ("TextGO/BtnText6").GetComponent<M3DTEXT>().SetTextColor (mBtnColor);
 
-		mTotalIntegrationPlatformTEXT = mUI.transform.FindChild ("TextGO/BtnText7").GetComponent<TextMesh>();
+		mRewardPointTEXT = mUI.transform.FindChild ("TextGO/BtnText7").GetComponent<TextMesh>();
 		mUI.transform.FindChild ("TextGO/BtnText7").GetComponent<M3DTEXT>().SetTextColor (mBtnColor);
 		
 		// Three sets of eight rows hold the previous, current and next page. Every ListGoClass
@@ -315,7 +315,7 @@ public class MAchivementUIManager : MonoBehaviour
 		
 		// The page label is 1-based over cPageCount - 1, so the first page reads "1 / 7".
 		mPageTEXT.text = (mNowPageIndex + 1).ToString () + " / "+(cPageCount - 1).ToString();
-		mTotalIntegrationPlatformTEXT.text = "0";
+		mRewardPointTEXT.text = "0";
 		
 		// The point total arrives later through GameFifo. FixedUpdate calls SetRewardPoint each
 		// step until it does.
@@ -332,9 +332,9 @@ public class MAchivementUIManager : MonoBehaviour
 		// -1 means no reply yet. The value is reset to -1 after reading, so a later request cannot
 		// pick up an old total.
 		if (GameFifo.iGetRewardPoint < 0) {
-			mTotalIntegrationPlatformTEXT.text = "0";
+			mRewardPointTEXT.text = "0";
 		}else{
-			mTotalIntegrationPlatformTEXT.text = "" + GameFifo.iGetRewardPoint;
+			mRewardPointTEXT.text = "" + GameFifo.iGetRewardPoint;
 			GameFifo.iGetRewardPoint = -1;
 			IsWaitRewardPointResult = false;
 		}
@@ -353,7 +353,7 @@ public class MAchivementUIManager : MonoBehaviour
 	}
 
 
-	public void ToPageGO (int iIndex)
+	public void ToPageGO (int iDirection)
 	{
 		// Turns are ignored while a slide runs. The lock lasts cMoveTime = 0.6 s, longer than the
 		// 0.5 s tween.
@@ -373,7 +373,7 @@ public class MAchivementUIManager : MonoBehaviour
 
 		// 1 goes to the previous page and -1 to the next. Any other value only refreshes the page
 		// label.
-		if (iIndex == 1) {
+		if (iDirection == 1) {
 			//上一頁
 			if (mNowPageIndex == 0) {
 				return;
@@ -383,7 +383,7 @@ public class MAchivementUIManager : MonoBehaviour
 			iTween.MoveTo (mScrollList, iTween.Hash ("Position", new Vector3 (-654.4727f, cPage1Y, 0), "easeType", "easeOutElastic", "loopType", "none", "time", 0.5f));
 			mNowPageIndex--;
 			
-		} else if (iIndex == -1) {
+		} else if (iDirection == -1) {
 			//下一頁
 			if (mNowPageIndex == (cPageCount - 2)) {
 				return;
@@ -490,8 +490,8 @@ public class MAchivementUIManager : MonoBehaviour
 			iList.mCup3.SetActiveRecursively (true);
 			iList.mDisableGo.SetActiveRecursively (true);
 			iList.mBG.active = false;
-			iList.mBG.transform.FindChild ("Text1a").GetComponent<M3DTEXT>().SetTextColor (6118749);
-			iList.mBG.transform.FindChild ("Text1b").GetComponent<M3DTEXT>().SetTextColor (4408131);
+			iList.mBG.transform.FindChild ("Text1a").GetComponent<M3DTEXT>().SetTextColor (0x5D5D5D);
+			iList.mBG.transform.FindChild ("Text1b").GetComponent<M3DTEXT>().SetTextColor (0x434343);
 		} else {
 			iList.mBG.transform.FindChild ("Text1a").GetComponent<M3DTEXT>().SetTextColor (mText1Color);
 			iList.mBG.transform.FindChild ("Text1b").GetComponent<M3DTEXT>().SetTextColor (mText2Color);
@@ -534,8 +534,8 @@ public class MAchivementUIManager : MonoBehaviour
 		
 		// The previous page fills set 1, the current page set 2, and the next page set 3. Page n
 		// covers rows n*8 to n*8+7, so page 2 is rows 16 to 23.
-		int i1, i2;
-		int jj = 0;
+		int iFirst, iLast;
+		int iSlot = 0;
 		
 		if (mNowPageIndex > 6) {
 			mNowPageIndex = 6;
@@ -545,23 +545,23 @@ public class MAchivementUIManager : MonoBehaviour
 		// Page 0 has no previous page, so set 1 keeps whatever it last showed.
 		if (mNowPageIndex != 0) {
 			Debug.Log("TOBI 處理第1頁面容器");
-			i1 = (mNowPageIndex-1) * 8;
-			i2 = i1 + 7;
-			jj = 0;
-			for (int i = i1; i <= i2; i++) {
-				ShowList (mPage1ListGo [jj], mDebugData [i].mText1, mDebugData [i].mText2, mDebugData [i].mCupType, mDebugData [i].mFinish);
-				jj ++;
+			iFirst = (mNowPageIndex-1) * 8;
+			iLast = iFirst + 7;
+			iSlot = 0;
+			for (int i = iFirst; i <= iLast; i++) {
+				ShowList (mPage1ListGo [iSlot], mDebugData [i].mText1, mDebugData [i].mText2, mDebugData [i].mCupType, mDebugData [i].mFinish);
+				iSlot ++;
 			}
 		
 		}
 		
 		//實際內容
-		i1 = mNowPageIndex * 8;
-		i2 = i1 + 7;
-		if (i2 > (cMaxList-1)) {
-			i2 = (cMaxList-1);
+		iFirst = mNowPageIndex * 8;
+		iLast = iFirst + 7;
+		if (iLast > (cMaxList-1)) {
+			iLast = (cMaxList-1);
 		}
-		jj = 0;
+		iSlot = 0;
 		
 		// All eight rows are hidden first, so a short page shows no leftovers.
 		for (int i = 0; i < 8; i++) {
@@ -569,32 +569,32 @@ public class MAchivementUIManager : MonoBehaviour
 		}
 		//為了補上 最後第50個項目
 		if( mNowPageIndex == (cPageCount-2) ){
-			i1 = 48;
-			i2 = 49;
+			iFirst = 48;
+			iLast = 49;
 		}
 		
-		for (int i = i1; i <= i2; i++) {
+		for (int i = iFirst; i <= iLast; i++) {
 			Debug.Log("TOBI 處理第2頁面容器");
-			ShowList (mPage2ListGo [jj], mDebugData [i].mText1, mDebugData [i].mText2, mDebugData [i].mCupType, mDebugData [i].mFinish);
-			jj ++;
+			ShowList (mPage2ListGo [iSlot], mDebugData [i].mText1, mDebugData [i].mText2, mDebugData [i].mCupType, mDebugData [i].mFinish);
+			iSlot ++;
 		}
 		if (mNowPageIndex != (cMaxList-1)) {	
 			
 			//下一筆內容
-			i1 = (mNowPageIndex + 1) * 8;
-			i2 = i1 + 7;
-			// On page 6, i1 is 56 and i2 clamps to 49, so no row is filled and set 3 stays hidden.
-			if (i2 > (cMaxList-1)) {
-				i2 = (cMaxList-1);
+			iFirst = (mNowPageIndex + 1) * 8;
+			iLast = iFirst + 7;
+			// On page 6, iFirst is 56 and iLast clamps to 49, so no row is filled and set 3 stays hidden.
+			if (iLast > (cMaxList-1)) {
+				iLast = (cMaxList-1);
 			}
-			jj = 0;
+			iSlot = 0;
 			for (int i = 0; i < 8; i++) {
 				CloseOneList (mPage3ListGo [i]);			
 			}
-			for (int i = i1; i <= i2; i++) {
+			for (int i = iFirst; i <= iLast; i++) {
 				Debug.Log("TOBI 處理第3頁面容器");
-				ShowList (mPage3ListGo [jj], mDebugData [i].mText1, mDebugData [i].mText2, mDebugData [i].mCupType, mDebugData [i].mFinish);
-				jj ++;
+				ShowList (mPage3ListGo [iSlot], mDebugData [i].mText1, mDebugData [i].mText2, mDebugData [i].mCupType, mDebugData [i].mFinish);
+				iSlot ++;
 			}
 		
 		}
@@ -627,7 +627,7 @@ public class MAchivementUIManager : MonoBehaviour
 	
 	private TextMesh mPageTEXT;
 	private TextMesh mTitleTEXT;
-	private TextMesh mTotalIntegrationPlatformTEXT;
+	private TextMesh mRewardPointTEXT;
 	private bool mShowInfo;
 	/// <summary>
 	/// Holds zero-based row indexes as boxed ints. It is created in Start, which must run before
@@ -637,7 +637,7 @@ public class MAchivementUIManager : MonoBehaviour
 
 	private GameObject mDisableGo ;
 
-	private int mFinishData;
+	private int mFinishCount;
 
 	/// <summary>
 	/// Seconds left before ToPageGO accepts another turn; 0 means ready.

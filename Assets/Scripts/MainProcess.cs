@@ -346,8 +346,8 @@ public class MainProcess : MonoBehaviour
 			LoadingProcess.LoadingStep += 2;
 			
 			// In head-to-head mode each player holds a reference to the opponent.
-			Players[1].Empty = Players[2];
-			Players[2].Empty = Players[1];
+			Players[1].Opponent = Players[2];
+			Players[2].Opponent = Players[1];
 			
 			Players[1].Player.SetVisabled(true);
 			Players[2].Player.SetVisabled(true);

@@ -54,27 +54,27 @@ public class MessageProcess : MonoBehaviour
             return;
         }
         GUI.depth = 0;
-        // Layout unit is 1/85 of screen height, so with a 1080-pixel screen item is about 12.7
+        // Layout unit is 1/85 of screen height, so with a 1080-pixel screen unit is about 12.7
         // pixels and the panel is about 1270 by 635 pixels around the center.
-        float item = Screen.height / 85.0f;
+        float unit = Screen.height / 85.0f;
         float left = Screen.width * 0.5f;
         float moveup = 0.0f;
 
-        GUI.DrawTexture(new Rect(left - (item * 47f), item * 15f + moveup, item * 100f, item * 50f), GetPicture("Basketball_05"));
+        GUI.DrawTexture(new Rect(left - (unit * 47f), unit * 15f + moveup, unit * 100f, unit * 50f), GetPicture("Basketball_05"));
         if (MsgType == MessageType.ConformRecharge)
         {
             // ConformRecharge draws only its text image; unlike the other types it never shows the
             // money icon.
-            GUI.DrawTexture(new Rect(left - (item * 28f), item * 28f + moveup, item * 56f, item * 7f), GetPicture("Message/" + MsgType));
+            GUI.DrawTexture(new Rect(left - (unit * 28f), unit * 28f + moveup, unit * 56f, unit * 7f), GetPicture("Message/" + MsgType));
         }
         else if (MsgType != MessageType.None)
         {
-            GUI.DrawTexture(new Rect(left - (item * 28f), item * 28f + moveup, item * 56f, item * 7f), GetPicture("Message/" + MsgType));
+            GUI.DrawTexture(new Rect(left - (unit * 28f), unit * 28f + moveup, unit * 56f, unit * 7f), GetPicture("Message/" + MsgType));
             if (ItemMoney > 0)
             {
-                GUI.DrawTexture(new Rect(left - (item * 15f), item * 38f + moveup, item * 10f, item * 5f), GetPicture("Basketball_04"));
+                GUI.DrawTexture(new Rect(left - (unit * 15f), unit * 38f + moveup, unit * 10f, unit * 5f), GetPicture("Basketball_04"));
 
-                // This number uses a fixed pixel rect, not the item-scaled layout, so it stays put
+                // This number uses a fixed pixel rect, not the unit-scaled layout, so it stays put
                 // while the panel scales with screen size.
                 UIProcess_Base.DrawNumberText(ItemMoney.ToString(), new Rect(10, 370.0f, 200, 200), Screen.height / 1000.0f, 0.3f);
             }
@@ -83,7 +83,7 @@ public class MessageProcess : MonoBehaviour
         // flags are not used here.
         if (MsgStyle == MessageStyle.OK)
         {
-            if (DrawButton(0, left - (item * 12.5f), item * 38f + moveup, item * 25f, item * 25f, GetPicture("btn_ok"), GetPicture("btn_ok_click")))
+            if (DrawButton(0, left - (unit * 12.5f), unit * 38f + moveup, unit * 25f, unit * 25f, GetPicture("btn_ok"), GetPicture("btn_ok_click")))
             {
 
             }
@@ -91,29 +91,29 @@ public class MessageProcess : MonoBehaviour
         }
         else if (MsgStyle == MessageStyle.Cancel)
         {
-            if (DrawButton(0, left - (item * 12.5f), item * 38f + moveup, item * 25f, item * 25f, GetPicture("setting_cancel"), GetPicture("setting_cancel_click")))
+            if (DrawButton(0, left - (unit * 12.5f), unit * 38f + moveup, unit * 25f, unit * 25f, GetPicture("setting_cancel"), GetPicture("setting_cancel_click")))
             {
 
             }
         }
         else if (MsgStyle == MessageStyle.OKCancel)
         {
-            if (DrawButton(0, left - (item * 25f), item * 38f + moveup, item * 25f, item * 25f, GetPicture("btn_ok"), GetPicture("btn_ok_click")))
+            if (DrawButton(0, left - (unit * 25f), unit * 38f + moveup, unit * 25f, unit * 25f, GetPicture("btn_ok"), GetPicture("btn_ok_click")))
             {
 
             }
-            if (DrawButton(1, left + (item * 0f), item * 38f + moveup, item * 25f, item * 25f, GetPicture("setting_cancel"), GetPicture("setting_cancel_click")))
+            if (DrawButton(1, left + (unit * 0f), unit * 38f + moveup, unit * 25f, unit * 25f, GetPicture("setting_cancel"), GetPicture("setting_cancel_click")))
             {
 
             }
         }
         if (UIString1 != string.Empty)
         {
-            GUI.DrawTexture(new Rect(left + (item * UIPostion1.x), item * UIPostion1.y + moveup, item * UIPostion1.z, item * UIPostion1.w), GetPicture(UIString1));
+            GUI.DrawTexture(new Rect(left + (unit * UIPostion1.x), unit * UIPostion1.y + moveup, unit * UIPostion1.z, unit * UIPostion1.w), GetPicture(UIString1));
         }
         if (UIString2 != string.Empty)
         {
-            GUI.DrawTexture(new Rect(left + (item * UIPostion2.x), item * UIPostion2.y + moveup, item * UIPostion2.z, item * UIPostion2.w), GetPicture(UIString2));
+            GUI.DrawTexture(new Rect(left + (unit * UIPostion2.x), unit * UIPostion2.y + moveup, unit * UIPostion2.z, unit * UIPostion2.w), GetPicture(UIString2));
         }
 
     }

@@ -16,19 +16,19 @@ public class PlayerAnimation : MonoBehaviour
     public void Init()
     {
         ItemData cloth = ShopProcess.GetItem(ItemDataType.Clothing, 0);
-        GameObject BoyPrefab = (GameObject)Resources.Load("Prefab/" + cloth.GetPrefabName(SexType));
+        GameObject ClothPrefab = (GameObject)Resources.Load("Prefab/" + cloth.GetPrefabName(SexType));
         string sAnimNames = "Back,Special";
         AnimNames = sAnimNames.Split(",".ToCharArray());
-        for (int I = 0; I < AnimNames.Length; I++)
+        for (int i = 0; i < AnimNames.Length; i++)
         {
-            string AniName = AnimNames[I];
+            string AniName = AnimNames[i];
             AnimationState playanim = gameObject.animation[AniName];
             if (playanim == null)
             {
-                AnimationState anim = BoyPrefab.animation[AniName];
+                AnimationState anim = ClothPrefab.animation[AniName];
                 if (AniName == "Special" && ID > 0)
                 {
-                    anim = BoyPrefab.animation[AniName + "_0" + ID];
+                    anim = ClothPrefab.animation[AniName + "_0" + ID];
                 }
                 gameObject.animation.AddClip(anim.clip, AniName);
                 playanim = gameObject.animation[AniName];

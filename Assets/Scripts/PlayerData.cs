@@ -73,20 +73,20 @@ public class PlayerData
         MoneyBallCount = 0;
         ThrowJumpHigh = 999;
         SetHandControl();
-        string nullName = "Player" + ID;
+        string objectName = "Player" + ID;
         if (Player != null)
         {
             Player.Initlize();
             return;
         }
-        Empty = null;
+        Opponent = null;
 
         SetBasketballGoal();
 
         Name = (SexType == 1 ? "Female" : "Male") + ClothingType.ToString("00");
         string PrefabPath = "Prefab/";
         GameObject newPlys = (GameObject)MonoBehaviour.Instantiate(Resources.Load(PrefabPath + Name));
-        newPlys.name = nullName;
+        newPlys.name = objectName;
         newPlys.transform.parent = MainProcess.Me.gameObject.transform;
         Player = newPlys.GetComponent<PlayerProcess>();
         if (Player == null)
@@ -294,7 +294,7 @@ public class PlayerData
     public int GameScore;
     public GameObject BasketballGoal;//篮球架对象
 
-    public PlayerData Empty;
+    public PlayerData Opponent;
     /// <summary>
     /// Reads and clears the pending value. Example: 0.08 gives 2, -0.08 gives 3, 0.03 gives 5, 0.06
     /// gives 6, 999 gives 0, 99 gives 4.

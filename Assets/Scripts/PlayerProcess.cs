@@ -166,7 +166,7 @@ public class PlayerProcess : MonoBehaviour {
 	/// item's prefab, on the opponent's goal, which got Item01's clips in SetBasketballGoal.
 	/// </summary>
 	public void UseItem() {
-		if(MainProcess.GameMode != 4 || Player.Empty == null || Player.ItemType == 0) return;
-		Player.Empty.BasketballGoal.animation.Play("Item" + Player.ItemType.ToString("00"));
+		if(MainProcess.GameMode != 4 || Player.Opponent == null || Player.ItemType == 0) return;
+		Player.Opponent.BasketballGoal.animation.Play("Item" + Player.ItemType.ToString("00"));
 	}
 }

@@ -111,9 +111,7 @@ public class PribeLorTool : MonoBehaviour
 	{
 		// Throws when the curve has no keys, since index length-1 is then -1; mCurve must be
 		// assigned and hold at least one key.
-		int _len = mCurve.length;
-		Keyframe _k = mCurve[_len-1];
-		mLastTime = _k.time;
+		mLastTime = mCurve[mCurve.length-1].time;
 		// The wrap mode makes Evaluate keep producing values once mRunTime/mPlayTime passes the
 		// last key time, so Loop or PingPong keep animating.
 		mCurve.postWrapMode = mWrapMode;
@@ -138,12 +136,12 @@ public class PribeLorTool : MonoBehaviour
 			return;
 		// Normalised time; mPlayTime of zero gives infinity or NaN here. With mPlayTime 2 and
 		// mRunTime 0.5 this is 0.25.
-		float mRunningTime = mRunTime/mPlayTime;
+		float normalizedTime = mRunTime/mPlayTime;
 		if(mDir)
 		{
-			mChangeValue = mCurve.Evaluate(mRunningTime);
+			mChangeValue = mCurve.Evaluate(normalizedTime);
 		}else{
-			mChangeValue = mCurve.Evaluate(1-mRunningTime);
+			mChangeValue = mCurve.Evaluate(1-normalizedTime);
 		}		
 		// A curve value of 0.5 with start 2 and target 6 gives 4.
 		mChangeValue = mStartValue + mChangeValue * (mTargetValue-mStartValue);

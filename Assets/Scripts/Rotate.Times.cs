@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public partial class Rotate
 {
     // Seconds between two turns of LaunchProjectile.

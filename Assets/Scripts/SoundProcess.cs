@@ -73,12 +73,11 @@ public class SoundProcess : MonoBehaviour {
 
 	// Use this function if you need to play a Music (SoundType.Music)
 	public static void MusicPlay(string MusicName) {
-		AudioSource asource = (AudioSource)Audios[0];
-		string songName = MusicName;
+		AudioSource asource = (AudioSource)Audios[(int)SoundType.Music];
 		// Does not restart the same song while it is still playing.
-		if(NowSongName == songName && asource.isPlaying) return;
-		NowSongName = songName;
-		SoundPlayNow(SoundType.Music, songName);
+		if(NowSongName == MusicName && asource.isPlaying) return;
+		NowSongName = MusicName;
+		SoundPlayNow(SoundType.Music, MusicName);
 	}
 	
 	// Internal, Call SoundPlay instead
@@ -124,7 +123,7 @@ public class SoundProcess : MonoBehaviour {
 			}
 		}
 
-		SoundPlayNow((SoundType)nType, SoundName);
+		SoundPlayNow(SType, SoundName);
 	}
 	
 	// Check Sound is Playing.
@@ -156,10 +155,8 @@ public class SoundProcess : MonoBehaviour {
 	
 	// Sound All Stop module
 	public static void SoundStopAll() {
-		AudioSource Sound;
 		foreach(AudioSource ASound in Audios) {
-			Sound = (AudioSource)ASound;
-			Sound.Stop();
+			ASound.Stop();
 		}
 	}	
 	
