@@ -121,7 +121,6 @@ public class MenuTests
 			Game.SetField(tool2, "mMoveScaleY", true);
 			Game.SetField(tool2, "mStartValue", 2f); Game.SetField(tool2, "mTargetValue", 6f); Game.SetField(tool2, "mPlayTime", 0.5f); Game.SetField(tool2, "mAutoPlay", false);
 			Game.SetField(sound, "SoundClip", game.Call("UnityEngine.Resources.Load", "Audio/voc_menu_move"));
-			game.Set("ItemSound.IsEnabled", true);
 			object sky = Game.Component(game.Call("UnityEngine.Resources.Load", "PrefabScene/MainProcess"), game.Type("SkyboxControl"));
 			Game.Of(sky, "setSkybox", 1);
 			Assert.Equal("Skybox02", "" + Game.Of(game.Get("UnityEngine.RenderSettings.skybox"), "name"));
@@ -141,6 +140,7 @@ public class MenuTests
 			Assert.InRange(at(sample, "position.x"), -0.1f, 0.1f); // ... and back
 			Assert.Contains("iTween can spin", game.Screen());
 			Assert.True(game.Until(() => (bool)Game.Of(Game.Of(anim, "animation"), "IsPlaying", "Special"), 5), "player animation");
+			game.Set("ItemSound.IsEnabled", true); // after the loading, whose item screen switches it off
 			Assert.True(game.Until(() => Game.Of(Game.Component(sound, game.Type("UnityEngine.AudioSource")), "clip") != null, 4), "item sound");
 
 			game.Call("UnityEngine.GUI.HostType", "play nomal mode"); game.Run(0.1f);
